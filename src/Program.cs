@@ -1,0 +1,29 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using System.Data.SqlClient;
+namespace NorlaLin
+{
+    static class Program
+    {
+   
+        static System.Threading.Mutex mutex;     //定义互斥量
+         [STAThread]
+        static void Main()
+        {
+            // 程序检测到有没呢的东西auto ，就自己进去做事情
+
+            string mycmdstring = Environment.CommandLine.ToString();
+
+            // Substring match on the whole command line, so any argument or path containing "auto"
+            // also triggers unattended mode.
+            if(mycmdstring.Contains("auto"))
+            {
+                Common.isAuto = 1;
+            }
+            
+               // Blocks until the main cost window closes.
+               Application.Run(new frmCost_Apps());
+        }
+    }
+}
