@@ -408,7 +408,7 @@ namespace NorlaLin
                         ti.Tag = dt.Rows[i]["code"].ToString();
                         if (File.Exists(Application.StartupPath + "\\cdico\\"+dt.Rows[i]["nr"].ToString()))
                         {
-                            ti.Image = Image.FromFile(Application.StartupPath + "\\cdico\\" + dt.Rows[i]["nr"].ToString());
+                            ti.Image = Image.FromFile(Application.StartupPath + "/cdico/" + dt.Rows[i]["nr"].ToString());
                         }
                         ti.Text = dt.Rows[i]["mc"].ToString();
                         tb.Items.Add(ti);
@@ -433,10 +433,10 @@ namespace NorlaLin
                 Common.m_lngGetDataBySQL(0, "select code,mc,nr,type,bz from cost_app_style where type in(4,5) and code in('BJTP') and nr<>'' order by sortid", out dt);
                 if (dt.Rows.Count > 0)
                 {//背景图片
-                    string sep = Application.StartupPath + "\\bj\\" + dt.Rows[0]["nr"].ToString();
+                    string sep = Application.StartupPath + "/bj/" + dt.Rows[0]["nr"].ToString();
                     if (!File.Exists(sep))
                     {
-                        sep = Application.StartupPath + "\\默认.jpg";
+                        sep = Application.StartupPath + "/默认.jpg";
                     }
                     pictureBox1.Image = Image.FromFile(sep);
                     pictureBox1.SizeMode = PictureBoxSizeMode.StretchImage;
@@ -1008,7 +1008,7 @@ namespace NorlaLin
                     }
                     if (dt.Rows[i]["type"].ToString() == "0")
                     {
-                        string lld = Application.StartupPath + "\\ico\\" + dt.Rows[i]["ico"].ToString();
+                        string lld = Application.StartupPath + "/ico/" + dt.Rows[i]["ico"].ToString();
                         pic.Image = Image.FromFile(lld);
                         continue;
                     }
@@ -1027,7 +1027,7 @@ namespace NorlaLin
                     }
                     else if (Directory.Exists(Application.StartupPath + "\\" + dt.Rows[i]["appid"].ToString()))
                     {
-                        pic.Image = Image.FromFile(Application.StartupPath + "\\default.jpg");
+                        pic.Image = Image.FromFile(Application.StartupPath + "/default.jpg");
                     }
                     else
                     {
@@ -1520,13 +1520,13 @@ namespace NorlaLin
             {
                 if (f[i].Extension == ".jpg" || f[i].Extension == ".bmp" || f[i].Extension == ".ico" || f[i].Extension == ".gif")
                 {
-                    int lastindex = f[i].ToString().LastIndexOf('.');
-                    string text = f[i].ToString().Substring(0, lastindex);
+                    int lastindex = f[i].Name.LastIndexOf('.');
+                    string text = f[i].Name.Substring(0, lastindex);
                     PictureBox pk = new PictureBox();
-                    pk.BackgroundImage = Image.FromFile(Application.StartupPath + @"\bj\" + f[i]);
-                    pk.Text = f[i].ToString();
+                    pk.BackgroundImage = Image.FromFile(Application.StartupPath + "/bj/" + f[i].Name);
+                    pk.Text = f[i].Name;
                     pk.Click += new EventHandler(cms_Click);
-                    pk.Tag = Application.StartupPath + @"\bj\" + f[i];
+                    pk.Tag = Application.StartupPath + "/bj/" + f[i].Name;
                     pk.Width = 40;
                     pk.Height = 40;
                     pk.Location = new Point(left, 0);
