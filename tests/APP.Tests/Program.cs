@@ -24,7 +24,7 @@ namespace APP.Tests
                     Console.WriteLine("[FAIL] " + i.TestDisplayName + "\n  " + i.ExceptionMessage + "\n" + i.ExceptionStackTrace);
                 };
                 runner.OnExecutionComplete = i => done.Set();
-                runner.Start(args.Length > 0 ? args[0] : null, parallel: false);
+                runner.Start(new AssemblyRunnerStartOptions { TypesToRun = args, Parallel = false });
                 done.WaitOne();
                 while (runner.Status != AssemblyRunnerStatus.Idle)
                 {

@@ -7,45 +7,24 @@ namespace Paway.Windows.Forms
     /// </summary>
     public class ToolItem
     {
-        private object _tag;
-        private Image _image;
-        private string _text;
-        private Rectangle _rectangle = Rectangle.Empty;
-
         /// <summary>
         /// 用户数据
         /// </summary>
-        public object Tag
-        {
-            get { return _tag; }
-            set { _tag = value; }
-        }
+        public object Tag { get; set; }
 
         /// <summary>
         /// 显示的图片，可为空
         /// </summary>
-        public Image Image
-        {
-            get { return _image; }
-            set { _image = value; }
-        }
+        public Image Image { get; set; }
 
         /// <summary>
         /// 显示的文字
         /// </summary>
-        public string Text
-        {
-            get { return _text; }
-            set { _text = value; }
-        }
+        public string Text { get; set; }
 
         /// <summary>
         /// 项在工具栏中的区域，由 ToolBar 排列时计算
         /// </summary>
-        internal Rectangle Rectangle
-        {
-            get { return _rectangle; }
-            set { _rectangle = value; }
-        }
+        internal Rectangle Rectangle { get; set; }
     }
 }

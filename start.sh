@@ -1,0 +1,20 @@
+#!/bin/bash
+# 构建并启动程序：先启动门户替代服务（127.0.0.1:18080），浏览器与外壳的替代程序放在 PATH 最前，
+# MONO_IOMAP=all；没有显示器时在 Xvfb :99 上运行（截图：DISPLAY=:99 import -window root shot.png）。
+set -e
+cd "$(dirname "$0")"
+dotnet build stubs/Portal/Portal.csproj -nologo -v q -clp:ErrorsOnly
+dotnet build src/APP.csproj -nologo -v q -clp:ErrorsOnly
+export PATH="$PWD/stubs/bin:$PATH" MONO_IOMAP=all
+export STUB_CALLS="${STUB_CALLS:-/tmp/stub_calls.log}"
+mono stubs/Portal/bin/Debug/net48/Portal.exe 18080 > /tmp/portal.log 2>&1 &
+portal=$!
+trap 'kill $portal $xvfb 2>/dev/null' EXIT
+if [ -z "$DISPLAY" ]; then
+    Xvfb :99 -screen 0 1280x800x24 >/dev/null 2>&1 &
+    xvfb=$!
+    export DISPLAY=:99
+    sleep 1
+fi
+cd src/bin/Debug
+mono APP.exe "$@"
