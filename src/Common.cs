@@ -621,7 +621,7 @@ namespace NorlaLin
             strParam = strParam.ToLower();
             string strResult = "";
             int intIndex = -1;
-            intIndex = strValue.IndexOf(strParam + "=");
+            intIndex = (strSplit + strValue).IndexOf(strSplit + strParam + "=");
             if (intIndex >= 0)
             {
                 strResult = strValue.Substring(intIndex);
@@ -762,7 +762,7 @@ namespace NorlaLin
         {
             // A separator is appended so that "C:\out" does not match "C:\output\x". The
             // comparison ignores case, matching Windows paths.
-            string root = Path.GetFullPath(folder).TrimEnd('\\', '/') + "\\";
+            string root = Path.GetFullPath(folder).TrimEnd('\\', '/') + Path.DirectorySeparatorChar;
             string full = Path.GetFullPath(path);
             return full.StartsWith(root, StringComparison.OrdinalIgnoreCase);
         }

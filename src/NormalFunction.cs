@@ -127,7 +127,7 @@ namespace NorlaLin
                 // there usually needs administrator rights.
                 if (!isexit)
                 {
-                    crcost = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(@"SOFTWARE\\crcost");
+                    crcost = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(@"SOFTWARE\crcost");
                     crcost.SetValue("dbpath", strPath);
                     strDBPath = strPath;                
                 }

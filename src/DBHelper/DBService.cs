@@ -631,7 +631,9 @@ namespace NorlaLin.DBHelper
             // This path always goes through SQLiteConnection, whatever the selector is. The reload
             // above matters here only for strConnection.
             SQLiteConnection sqlCn = new SQLiteConnection(strConnection);
-            SQLiteDataAdapter sqlDa = new SQLiteDataAdapter("", sqlCn);
+            // The changed rows go back to the table dt.TableName names, with commands built from it.
+            SQLiteDataAdapter sqlDa = new SQLiteDataAdapter("select * from " + dt.TableName, sqlCn);
+            new SQLiteCommandBuilder(sqlDa);
             long result = sqlDa.Update(dt);
 
             return result;

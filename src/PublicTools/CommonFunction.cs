@@ -40,7 +40,7 @@ namespace NorlaLin.PublicTools
         }
 
         /// <summary>
-        /// 读取配置文件中某数据库类型的设置值，没有时返回""
+        /// 读取配置文件中某数据库类型的设置值，没有时返回null（DBService 的 Convert.ToSByte 把它读作 0）
         /// </summary>
         /// <param name="file">配置文件，""为程序目录下的config.sys</param>
         /// <param name="section">节（bytConfig/bytProject/bytQuota）</param>
@@ -55,7 +55,7 @@ namespace NorlaLin.PublicTools
             }
             if (!File.Exists(strFile))
             {
-                return "";
+                return null;
             }
             string strSection = type.ToString() + "." + section;
             bool blnInSection = false;
@@ -78,7 +78,7 @@ namespace NorlaLin.PublicTools
                     return strLine.Substring(intPos + 1).Trim();
                 }
             }
-            return "";
+            return null;
         }
 
         /// <summary>
