@@ -14,7 +14,8 @@ namespace APP.Tests
         {
             int passed = 0, failed = 0, skipped = 0;
             var done = new ManualResetEvent(false);
-            using (var runner = AssemblyRunner.WithoutAppDomain(typeof(Program).Assembly.Location))
+            // 不释放 runner：Mono 下在 xunit 线程收尾时释放它会偶尔崩溃
+            var runner = AssemblyRunner.WithoutAppDomain(typeof(Program).Assembly.Location);
             {
                 runner.OnTestPassed = i => { passed++; Console.WriteLine("[PASS] " + i.TestDisplayName); };
                 runner.OnTestSkipped = i => { skipped++; Console.WriteLine("[SKIP] " + i.TestDisplayName); };
