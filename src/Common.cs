@@ -762,8 +762,8 @@ namespace NorlaLin
         {
             // A separator is appended so that "C:\out" does not match "C:\output\x". The
             // comparison ignores case, matching Windows paths.
-            string root = Path.GetFullPath(folder).TrimEnd('\\', '/') + "\\";
-            string full = Path.GetFullPath(path);
+            string root = Path.GetFullPath(folder.Replace('\\', '/')).TrimEnd('\\', '/') + Path.DirectorySeparatorChar;
+            string full = Path.GetFullPath(path.Replace('\\', '/'));
             return full.StartsWith(root, StringComparison.OrdinalIgnoreCase);
         }
         /// <summary>
@@ -952,6 +952,7 @@ namespace NorlaLin
 
                 //接收流中读取的数据
                 string data = reader.ReadToEnd();
+                webResponse.Close();
 
 
                 Hashtable hs = Newtonsoft.Json.JsonConvert.DeserializeObject<Hashtable>(data);

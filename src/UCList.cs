@@ -167,6 +167,7 @@ namespace NorlaLin
                 {
                     button1.ForeColor = Color.White;
                     button1.Text = "下载";
+                    button1.Enabled = true;
                     MessageBox.Show("下载不成功，请检查网络是否断开！", Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Question);
                     progressBar1.Visible = false;
                     label2.Visible = false;
@@ -373,6 +374,11 @@ namespace NorlaLin
                             if (!XZJY())
                             {
                                 return;//无法下载，返回
+                            }
+                            string inipath = Application.StartupPath + "/software/" + this.Tag.ToString() + "/Mainsoft.ini";
+                            foreach (string ini in File.Exists(inipath) ? File.ReadAllLines(inipath, System.Text.Encoding.Default) : new string[0])
+                            {
+                                if (ini.StartsWith("appexe=")) RecursionShow(new DirectoryInfo(Path.GetDirectoryName(inipath)), ini.Substring(7), "");
                             }
                             Common.m_lngEditDataBySQL(0, "update cost_app_set set path='" + SqlText(opentype == "1" ? pathexe.Replace(Application.StartupPath, "") : pathurl) + "',ver='" + SqlText(ver) + "' where appid='" + SqlText(this.Tag) + "'");
                         }

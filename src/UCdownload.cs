@@ -353,7 +353,7 @@ namespace NorlaLin
                                         ///通过网络获取图片
                                         if (strjson.GetValue("type") != null && strjson.GetValue("type").ToString() != "5")
                                         {
-                                            lst.pictureBox1.BackgroundImage = Image.FromStream(WebRequest.Create(Common.domain + "/" + jay.Current.Value.ToString()).GetResponse().GetResponseStream());
+                                            lst.pictureBox1.BackgroundImage = Image.FromStream(new MemoryStream(new WebClient().DownloadData(Common.domain + "/" + jay.Current.Value.ToString())));
                                             lst.pictureBox1.BackgroundImageLayout = ImageLayout.Stretch;
                                         }
                                         lst.label1.BackColor = Color.Transparent;
@@ -477,8 +477,8 @@ namespace NorlaLin
 
                                 //打开上一个
                                 PictureBox pb = allpic[i - 1];
-                                pb.Tag =(i-1) + "|" + l[0].ToString() + "|" + allpic[i - 1].Tag.ToString().Split('|')[2] + "|+";
-                                if (Common.imagez == "" || !File.Exists(Common.imagez))
+                                pb.Tag =(i-1) + "|" + allpic[i - 1].Tag.ToString().Split('|')[1] + "|" + allpic[i - 1].Tag.ToString().Split('|')[2] + "|+";
+                                if (Common.imagez == "" || !File.Exists(Application.StartupPath + Common.imagez))
                                 {
                                     pb.BackgroundImage = imagelist.Images[0];
                                 }
@@ -602,7 +602,7 @@ namespace NorlaLin
                 if (pb.Tag.ToString().Split('|')[3] == "-")
                 {
                     pb.Tag = pb.Tag.ToString().Replace("-", "+");
-                    if (Common.imagez == "" || !File.Exists(Common.imagez))
+                    if (Common.imagez == "" || !File.Exists(Application.StartupPath + Common.imagez))
                     {
                         pb.BackgroundImage = imagelist.Images[0];
                     }
@@ -614,7 +614,7 @@ namespace NorlaLin
                 else
                 {
                     pb.Tag = pb.Tag.ToString().Replace("+", "-");
-                    if (Common.imagej == "" || !File.Exists(Common.imagej))
+                    if (Common.imagej == "" || !File.Exists(Application.StartupPath + Common.imagej))
                     {
                         pb.BackgroundImage = imagelist.Images[1];
                     }
