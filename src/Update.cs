@@ -15,11 +15,14 @@ namespace NorlaLin
             {
                 HttpWebRequest request = (HttpWebRequest)WebRequest.Create(strURI);
                 request.Timeout = 5000;
-                Stream responseStream = request.GetResponse().GetResponseStream();
-                XmlDocument xmlDoc = new XmlDocument();
-                xmlDoc.XmlResolver = null;
-                xmlDoc.Load(responseStream);
-                xmlDoc.Save(sysXML.AppPath + "\\LiveUpdate.xml");
+                using (WebResponse response = request.GetResponse())
+                {
+                    Stream responseStream = response.GetResponseStream();
+                    XmlDocument xmlDoc = new XmlDocument();
+                    xmlDoc.XmlResolver = null;
+                    xmlDoc.Load(responseStream);
+                    xmlDoc.Save(sysXML.AppPath + "\\LiveUpdate.xml");
+                }
             }
             catch (Exception)
             {

@@ -7,6 +7,8 @@ dotnet build tests/APP.Tests/APP.Tests.csproj -nologo -v q -clp:ErrorsOnly
 export PATH="$PWD/stubs/bin:$PATH" MONO_IOMAP=all
 export STUB_CALLS="${STUB_CALLS:-/tmp/norlalin-test-calls.log}"
 cd tests/APP.Tests/bin/Debug
+# Mono 模拟的注册表（开机启动项）放在测试目录里，不与本机其他进程共用
+export MONO_REGISTRY_PATH="$PWD/registry"
 if [ -n "$DISPLAY" ]; then
     mono APP.Tests.exe "$@"
 else
