@@ -129,6 +129,7 @@ namespace NorlaLin
             catch{}
 
 
+            AppUdateList.Clear();
             //using reader for easier structured data access.
             XmlTextReader r = new XmlTextReader(upXMLfile);
             r.XmlResolver = null;

@@ -169,7 +169,8 @@ namespace APP.Tests
             }
         }
 
-        /// <summary>ReadUpXML：读公司、升级路径、日期、文件列表（没有本地路径时用远程路径，大小去掉千分位）与完成后运行的文件</summary>
+        /// <summary>ReadUpXML：读公司、升级路径、日期、文件列表（没有本地路径时用远程路径，大小去掉千分位）与完成后运行的文件；
+        /// 再读一次时列表是这次读到的（每次检查更新都会读，旧的项不能留下）</summary>
         [Fact]
         public void ReadUpXML_reads_application_files_and_run_file()
         {
@@ -179,9 +180,9 @@ namespace APP.Tests
                 + "<File Desc=\"库\" Name=\"a.dll\" RemotePath=\"lib/a.dll\" LocolPath=\"a.dll\" Version=\"2.0.0.0\" Size=\"7\" />"
                 + "<Run RunFile=\"APP.exe\" /></Application>");
             sysXML.AppPath = TestEnv.Dir;
-            sysXML.AppUdateList.Clear();
             try
             {
+                sysXML.ReadUpXML(file);
                 sysXML.ReadUpXML(file);
                 Assert.Equal(new[] { "公司", "http://u/up", "2024-05-10", "APP.exe" }, new[] { sysXML.Company, sysXML.Strupurl, sysXML.Strupdate, sysXML.RunFile });
                 Assert.Equal(new[] { "APP.exe|APP.exe|1.0.1.0|1024", "lib/a.dll|a.dll|2.0.0.0|7" },
