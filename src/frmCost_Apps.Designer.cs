@@ -173,6 +173,8 @@ namespace NorlaLin
             this.panel1.Name = "panel1";
             this.panel1.Size = new System.Drawing.Size(953, 114);
             this.panel1.TabIndex = 5;
+            this.panel1.Paint += new System.Windows.Forms.PaintEventHandler(this.panel1_Paint);
+            this.panel1.MouseClick += new System.Windows.Forms.MouseEventHandler(this.panel1_MouseClick);
             // 
             // panel2
             // 

@@ -347,7 +347,8 @@ namespace NorlaLin
                             StringBuilder sb = new StringBuilder(new string(' ', 2048));
                             int Datasize = sb.Length;
                             InternetGetCookie(url, null, sb, ref Datasize);
-                            String[] str = System.IO.Directory.GetFiles(System.Environment.GetFolderPath(System.Environment.SpecialFolder.Cookies));
+                            string cookies = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Cookies);
+                            String[] str = cookies == "" ? new string[0] : System.IO.Directory.GetFiles(cookies);
                             for (int i = 0; i < str.Length; i++)
                             {
                                 string s = str[i];
@@ -976,7 +977,7 @@ namespace NorlaLin
                     pic.MouseClick += new MouseEventHandler(pltile_MouseClick);
                     panel.MouseMove += new MouseEventHandler(pltile_MouseMove);
                     lbltile.MouseMove += new MouseEventHandler(pltile_MouseMove);
-                    lbltile.MouseMove += new MouseEventHandler(pltile_MouseMove);
+                    pic.MouseMove += new MouseEventHandler(pltile_MouseMove);
                     panel.DoubleClick += new EventHandler(pltile_DoubleClick);
                     lbltile.DoubleClick += new EventHandler(pltile_DoubleClick);
                     pic.DoubleClick += new EventHandler(pltile_DoubleClick);
@@ -1004,7 +1005,7 @@ namespace NorlaLin
                         {
                             continue;
                         }
-                        pic.Image = Image.FromStream(WebRequest.Create(dt.Rows[i]["ico"].ToString()).GetResponse().GetResponseStream());
+                        pic.Image = Image.FromStream(new MemoryStream(new WebClient().DownloadData(dt.Rows[i]["ico"].ToString())));
                     }
                     if (dt.Rows[i]["type"].ToString() == "0")
                     {
@@ -1021,7 +1022,7 @@ namespace NorlaLin
                         string gp = dt.Rows[i]["ico"].ToString().Replace(jc, dt.Rows[i]["mc"].ToString());
                         user = gp.LastIndexOf('/');
                         string jl = gp.Substring(user, gp.Length - user);
-                        jl = Application.StartupPath + "\\Temp" + jl;
+                        jl = Application.StartupPath + "\\temp" + jl;
                         File.Copy(Application.StartupPath + dt.Rows[i]["ico"].ToString(), jl, true);
                         pic.Image = Image.FromFile(Application.StartupPath + dt.Rows[i]["ico"].ToString());
                     }
@@ -2055,6 +2056,7 @@ namespace NorlaLin
                     Stream s = webres.GetResponseStream();
                     StreamReader reader = new StreamReader(s);
                     webSource = reader.ReadToEnd();
+                    webres.Close();
                     task.Interval = int.Parse(this.taskTime) * 1000;//设置时间
                     if (webSource.Trim() != "[]" && webSource.Trim() != "")
                     {
