@@ -58,11 +58,8 @@ namespace C1.Win.C1List
             set { box.ForeColor = value; }
         }
 
-        public Font EditorFont
-        {
-            get { return box.Font; }
-            set { box.Font = value; }
-        }
+        // 只保存：Mono 的下拉列表在设了这种字体后画不出各行
+        public Font EditorFont { get; set; }
 
         public short MaxDropDownItems
         {

@@ -15,8 +15,8 @@ namespace C1.Win.C1Command
         public C1DockingTabPage()
         {
             TabForeColor = SystemColors.ControlText;
-            TabBackColor = SystemColors.Control;
-            TabBackColorSelected = SystemColors.Window;
+            TabBackColor = Color.Transparent;
+            TabBackColorSelected = Color.FromArgb(70, Color.White);
         }
 
         public string CaptionText { get; set; }
