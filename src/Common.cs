@@ -952,6 +952,7 @@ namespace NorlaLin
 
                 //接收流中读取的数据
                 string data = reader.ReadToEnd();
+                webResponse.Close();
 
 
                 Hashtable hs = Newtonsoft.Json.JsonConvert.DeserializeObject<Hashtable>(data);

@@ -50,9 +50,9 @@ namespace NorlaLin
             // lblname
             // 
             this.lblname.AutoEllipsis = true;
-            this.lblname.Location = new Point(182, 3);
+            this.lblname.Location = new Point(182, 1);
             this.lblname.Name = "lblname";
-            this.lblname.Size = new Size(145, 14);
+            this.lblname.Size = new Size(145, 17);
             this.lblname.TextAlign = ContentAlignment.MiddleRight;
             // 
             // lbltime

@@ -1004,7 +1004,7 @@ namespace NorlaLin
                         {
                             continue;
                         }
-                        pic.Image = Image.FromStream(WebRequest.Create(dt.Rows[i]["ico"].ToString()).GetResponse().GetResponseStream());
+                        pic.Image = Image.FromStream(new MemoryStream(new WebClient().DownloadData(dt.Rows[i]["ico"].ToString())));
                     }
                     if (dt.Rows[i]["type"].ToString() == "0")
                     {
@@ -2055,6 +2055,7 @@ namespace NorlaLin
                     Stream s = webres.GetResponseStream();
                     StreamReader reader = new StreamReader(s);
                     webSource = reader.ReadToEnd();
+                    webres.Close();
                     task.Interval = int.Parse(this.taskTime) * 1000;//设置时间
                     if (webSource.Trim() != "[]" && webSource.Trim() != "")
                     {
