@@ -15,7 +15,7 @@ namespace NorlaLin
         #endregion
 
         /// <summary>
-        /// 要显示的网址（窗体已加载时设置即跳转）
+        /// 要显示的网址（设置即跳转，地址无效时不处理）
         /// </summary>
         public string url
         {
@@ -23,9 +23,11 @@ namespace NorlaLin
             set
             {
                 _url = value ?? "";
-                if (IsHandleCreated)
+                Uri uri;
+                if (Uri.TryCreate(_url, UriKind.Absolute, out uri))
                 {
-                    Navigate();
+                    Text = _url;
+                    webBrowser1.Url = uri;
                 }
             }
         }
@@ -54,27 +56,8 @@ namespace NorlaLin
             this.Name = "frmCost_AppIE";
             this.StartPosition = FormStartPosition.CenterScreen;
             this.Text = "应用";
-            this.Load += new EventHandler(this.frmCost_AppIE_Load);
             this.ResumeLayout(false);
         }
         #endregion
-
-        private void frmCost_AppIE_Load(object sender, EventArgs e)
-        {
-            Navigate();
-        }
-
-        /// <summary>
-        /// 跳转到url，地址无效时不处理
-        /// </summary>
-        private void Navigate()
-        {
-            Uri uri;
-            if (_url != "" && Uri.TryCreate(_url, UriKind.Absolute, out uri))
-            {
-                Text = _url;
-                webBrowser1.Url = uri;
-            }
-        }
     }
 }
