@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -42,7 +41,7 @@ namespace APP.Tests
                 Ui.Click(pics[2], new Point(5, 5), clicks: 2);
                 Assert.Single(Application.OpenForms.OfType<frmWorkDg>());
 
-                var seen = Desk.Messages(() => Ui.Click(pics[3], new Point(5, 5), clicks: 2));
+                var seen = Ui.Messages(() => Ui.Click(pics[3], new Point(5, 5), clicks: 2));
                 Assert.Equal(new[] { "zhangsan 未获得 calc 的使用许可 / licence not granted", "提示!你没有安装相关程序!" }, seen);
                 Assert.Equal("0", TestEnv.Sql("select pass from cost_app_set where appid='calc'"));
                 Assert.StartsWith(DateTime.Now.ToString("yyyy-MM-dd"), TestEnv.Sql("select clickday from cost_app_set where appid='calc'"));
@@ -161,7 +160,7 @@ namespace APP.Tests
             var form = Desk.Open(signedIn, false);
             try
             {
-                var seen = Desk.Messages(() => Ui.Click(Ui.Field<PictureBox[]>(form, "picttile")[3], new Point(5, 5), clicks: 2));
+                var seen = Ui.Messages(() => Ui.Click(Ui.Field<PictureBox[]>(form, "picttile")[3], new Point(5, 5), clicks: 2));
                 Assert.Equal(call, Desk.WaitCalls("calc.exe").Single());
                 Assert.Equal(signedIn ? 1 : 0, seen.Count(s => s.Contains("licence not granted")));
                 Assert.Equal(signedIn, TestEnv.Sql("select clickday from cost_app_set where appid='calc'") != "");
@@ -268,17 +267,7 @@ namespace APP.Tests
                 TestEnv.Reset();
             }
             var form = new frmCost_Apps();
-            Ui.WithDialogs(() => { form.Show(); Ui.Pump(1500); }, f =>
-            {
-                if (!signIn || !(f is Login))
-                {
-                    return false;
-                }
-                Ui.Field<TextBox>(f, "txtUser").Text = "zhangsan";
-                Ui.Field<TextBox>(f, "txtPwd").Text = "zs123456";
-                Ui.Field<Button>(f, "btnOK").PerformClick();
-                return true;
-            });
+            Ui.WithDialogs(() => { form.Show(); Ui.Pump(1500); }, f => signIn && Sign.Fill(f, "zhangsan", "zs123456"));
             Assert.Equal(signIn, Common.islogin);
             return form;
         }
@@ -308,27 +297,11 @@ namespace APP.Tests
         /// <summary>等替代程序记下以 prefix 开头的一行，返回此前以该程序名开头的各行</summary>
         public static string[] WaitCalls(string prefix)
         {
-            var sw = Stopwatch.StartNew();
-            while (!TestEnv.Calls().Any(c => c.StartsWith(prefix)) && sw.ElapsedMilliseconds < 15000)
-            {
-                Ui.Pump(50);
-            }
+            Ui.Until(() => TestEnv.Calls().Any(c => c.StartsWith(prefix)), 15000);
             string exe = prefix.Split(' ')[0];
             return TestEnv.Calls().Where(c => c.StartsWith(exe + " ")).ToArray();
         }
 
-        /// <summary>执行 action，返回其间弹出的消息框的文字</summary>
-        public static string[] Messages(Action action)
-        {
-            var texts = new System.Collections.Generic.List<string>();
-            Ui.WithDialogs(action, f =>
-            {
-                var field = f.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
-                texts.Add(field == null ? f.Text : (string)field.GetValue(f));
-                return false;
-            });
-            return texts.ToArray();
-        }
 
         public static string Cookies(string url)
         {

@@ -25,8 +25,7 @@ namespace APP.Tests
             Ui.WithDialogs(() => { form.Show(); Ui.Pump(1500); });   // 启动时的登录框：取消
             try
             {
-                var toolBar = Ui.Field<Paway.Windows.Forms.ToolBar>(form, "toolBar2");
-                ClickItem(toolBar, "down");
+                Desk.ClickItem(form, "down");
                 Assert.Null(Ui.Field<UCdownload>(form, "ucd"));
                 Assert.Equal("请先登录", TipText(form, "c1SuperTooltip1"));
                 Assert.Equal("点击此处登录", TipText(form, "c1SuperTooltip2"));
@@ -34,7 +33,7 @@ namespace APP.Tests
                 // 点标题“登录”，在登录框里登录；导航条仍停在“下载中心”，登录后打开下载页
                 var at = new MouseEventArgs(MouseButtons.Left, 1, 105, 8, 0);
                 Ui.Call(form, "OnMouseDown", at);
-                Ui.WithDialogs(() => Ui.Call(form, "OnMouseMove", at), f => f is Login && SignIn(f));
+                Ui.WithDialogs(() => Ui.Call(form, "OnMouseMove", at), f => Sign.Fill(f, "zhangsan", "zs123456"));
                 var ucd = Ui.Field<UCdownload>(form, "ucd");
                 Assert.NotNull(ucd);
                 var rows = Rows(ucd);
@@ -46,7 +45,7 @@ namespace APP.Tests
                 UCList a100 = rows[0];
                 var shown = new List<string>();
                 a100.label2.TextChanged += (s, e) => shown.Add(a100.label2.Text);
-                var seen = Messages(() => Ui.Click(a100.button1, new Point(5, 5)));
+                var seen = Ui.Messages(() => Ui.Click(a100.button1, new Point(5, 5)));
                 Assert.Empty(seen);
                 Assert.Contains("100%", shown);
                 Assert.Equal("删除", a100.button1.Text);
@@ -57,15 +56,15 @@ namespace APP.Tests
                     TestEnv.Sql("select mc||'|'||ico||'|'||path||'|'||sgexe||'|'||ver||'|'||harddiskid from cost_app_set where appid='A100'"));
 
                 // 回到桌面：新磁贴出现，双击它（授权检查被拒只出提示）后启动安装的程序
-                ClickItem(toolBar, "desktop");
+                Desk.ClickItem(form, "desktop");
                 var tiles = Ui.Field<DataTable>(form, "dtys");
                 int tile = tiles.Rows.Cast<DataRow>().ToList().FindIndex(r => r["appid"].ToString() == "A100");
                 Assert.True(tile >= 0);
                 Ui.WithDialogs(() => Ui.Click(Ui.Field<PictureBox[]>(form, "allpl")[tile], new Point(10, 10), clicks: 2));
-                Assert.True(WaitFor(() => TestEnv.Calls().Any(c => c.StartsWith("A100.exe"))), string.Join("\n", TestEnv.Calls()));
+                Assert.True(Ui.Until(() => TestEnv.Calls().Any(c => c.StartsWith("A100.exe")), 5000), string.Join("\n", TestEnv.Calls()));
 
-                ClickItem(toolBar, "down");
-                seen = Messages(() => Ui.Click(a100.button1, new Point(5, 5)));
+                Desk.ClickItem(form, "down");
+                seen = Ui.Messages(() => Ui.Click(a100.button1, new Point(5, 5)));
                 Assert.Equal(new[] { "是否要删除程序？" }, seen);
                 Assert.Equal("下载", a100.button1.Text);
                 Assert.Equal("0", TestEnv.Sql("select count(*) from cost_app_set where appid='A100'"));
@@ -187,7 +186,7 @@ namespace APP.Tests
             {
                 UCList lst = Rows((UCdownload)host.Controls[0])[0];
                 Assert.Equal("升级", lst.button1.Text);
-                Assert.Empty(Messages(() => Ui.Click(lst.button1, new Point(5, 5))));
+                Assert.Empty(Ui.Messages(() => Ui.Click(lst.button1, new Point(5, 5))));
                 Assert.Equal("删除", lst.button1.Text);
             }
             Assert.True(File.Exists(TestEnv.Dir + "/software/A100/A100.exe"));
@@ -204,11 +203,11 @@ namespace APP.Tests
             {
                 UCList lst = Rows((UCdownload)host.Controls[0])[0];
                 Assert.Equal(".exe", lst.fileType);
-                Assert.Empty(Messages(() => Ui.Click(lst.button1, new Point(5, 5))));
+                Assert.Empty(Ui.Messages(() => Ui.Click(lst.button1, new Point(5, 5))));
                 Assert.Equal("删除", lst.button1.Text);
             }
             Assert.True(File.Exists(TestEnv.Dir + "/temp/T400.exe"));
-            Assert.True(WaitFor(() => TestEnv.Calls().Any(c => c.StartsWith("T400.exe"))));
+            Assert.True(Ui.Until(() => TestEnv.Calls().Any(c => c.StartsWith("T400.exe")), 5000));
             Assert.Equal("5|5.0", TestEnv.Sql("select type||'|'||ver from cost_app_set where appid='T400'"));
         }
 
@@ -222,7 +221,7 @@ namespace APP.Tests
             using (var host = Host("[" + Item("F1", type, "\"dpath\":\"http://127.0.0.1:1/download/F1" + ext + "\",") + "]"))
             {
                 UCList lst = Rows((UCdownload)host.Controls[0])[0];
-                Assert.Equal(new[] { message }, Messages(() => Ui.Click(lst.button1, new Point(5, 5))));
+                Assert.Equal(new[] { message }, Ui.Messages(() => Ui.Click(lst.button1, new Point(5, 5))));
                 Assert.Equal("下载", lst.button1.Text);
                 Assert.True(lst.button1.Enabled);
                 Assert.False(lst.progressBar1.Visible);
@@ -252,39 +251,13 @@ namespace APP.Tests
             return host;
         }
 
-        /// <summary>执行 action，返回其间弹出的消息框的文字（按“Yes”或唯一的按钮关闭）</summary>
-        private static List<string> Messages(Action action)
-        {
-            var texts = new List<string>();
-            Ui.WithDialogs(action, f =>
-            {
-                FieldInfo text = f.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
-                texts.Add(text != null ? (string)text.GetValue(f) : f.Text);
-                return false;
-            });
-            return texts;
-        }
 
         private static List<UCList> Rows(UCdownload ucd)
         {
             return Ui.Field<Panel[]>(ucd, "allpl").Select(p => p.Controls.OfType<UCList>().Single()).ToList();
         }
 
-        private static bool SignIn(Form login)
-        {
-            Ui.Field<TextBox>(login, "txtUser").Text = "zhangsan";
-            Ui.Field<TextBox>(login, "txtPwd").Text = "zs123456";
-            Ui.Field<Button>(login, "btnOK").PerformClick();
-            return true;
-        }
 
-        private static void ClickItem(Paway.Windows.Forms.ToolBar bar, string tag)
-        {
-            var item = bar.Items.First(i => i.Tag.ToString() == tag);
-            var rect = (Rectangle)typeof(Paway.Windows.Forms.ToolItem).GetProperty("Rectangle", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(item);
-            Ui.Click(bar, new Point(rect.X + rect.Width / 2, rect.Y + rect.Height / 2));
-            Ui.Pump(300);
-        }
 
         /// <summary>C1SuperTooltip 正显示的文字（它用 WinForms ToolTip 显示）</summary>
         private static string TipText(Form form, string name)
@@ -312,13 +285,5 @@ namespace APP.Tests
             File.Delete(TestEnv.Dir + "/ico/" + appid + ".png");
         }
 
-        private static bool WaitFor(Func<bool> condition)
-        {
-            for (int i = 0; i < 100 && !condition(); i++)
-            {
-                Ui.Pump(50);
-            }
-            return condition();
-        }
     }
 }

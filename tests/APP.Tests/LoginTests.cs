@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Collections.Generic;
-using System.Reflection;
 using System.Net;
 using System.Windows.Forms;
 using C1.Win.C1FlexGrid;
@@ -24,7 +23,7 @@ namespace APP.Tests
             try
             {
                 var pl_db = Ui.Field<Panel>(form, "pl_db");
-                Ui.WithDialogs(() => { form.Show(); Sign.Until(() => pl_db.Controls.Count > 0, 10000); }, f => Sign.Fill(f, "zhangsan", "zs123456"));
+                Ui.WithDialogs(() => { form.Show(); Ui.Until(() => pl_db.Controls.Count > 0, 10000); }, f => Sign.Fill(f, "zhangsan", "zs123456"));
                 Assert.Equal("欢迎您：张三   示例建设集团   华东分公司   造价部", Ui.Field<string>(form, "titleName"));
                 Assert.True(Common.islogin);
                 Assert.Contains("\"appid\":\"N500\"", Common.dowData);
@@ -62,12 +61,12 @@ namespace APP.Tests
                 Ui.Field<TextBox>(login, "txtPwd").Text = pwd;
                 Func<int> asked = () => TestEnv.PortalLog.ToList().Count(l => l != null && l.Contains("loginAction!login.action?userId=" + user + "&pwd=" + pwd + "&"));
                 int before = asked();
-                var seen = Sign.Messages(() => Ui.Field<Button>(login, "btnOK").PerformClick());
+                var seen = Ui.Messages(() => Ui.Field<Button>(login, "btnOK").PerformClick());
                 Assert.Contains(seen, s => s.Contains(message));
                 Assert.False(Common.islogin);
                 Assert.Null(title);
                 Assert.True(login.Visible);
-                Assert.Equal(message == "用户名或密码错误", Sign.Until(() => asked() > before, 500));
+                Assert.Equal(message == "用户名或密码错误", Ui.Until(() => asked() > before, 500));
             }
             finally
             {
@@ -149,7 +148,7 @@ namespace APP.Tests
             try
             {
                 Ui.WithDialogs(() => { form.Show(); Ui.Pump(300); });
-                var seen = Sign.Messages(() => Sign.TitleClick(form, form.Width - 240), answer);
+                var seen = Ui.Messages(() => Sign.TitleClick(form, form.Width - 240), answer);
                 Assert.Equal(new[] { "是否注销【zhangsan】用户？" }, seen);
                 Assert.Equal(loggedOut, Ui.Field<string>(form, "titleName") == "登录");
                 Assert.Equal(!loggedOut, Common.islogin);
@@ -196,7 +195,7 @@ namespace APP.Tests
                 Assert.Equal(0, child.ExitCode);
                 string session = output.Split('\n').First(l => l.StartsWith("session=")).Substring(8).Trim();
                 string logout = "/loginAction!logout.action?sessionId=" + session + "&userUid=u1001&loginType=1";
-                Assert.True(Sign.Until(() => TestEnv.PortalLog.ToList().Contains("POST " + logout + " 200"), 3000));
+                Assert.True(Ui.Until(() => TestEnv.PortalLog.ToList().Contains("POST " + logout + " 200"), 3000));
                 var ex = Assert.Throws<WebException>(() => Common.CloseClike(TestEnv.Portal + logout));
                 Assert.Equal(HttpStatusCode.NotFound, ((HttpWebResponse)ex.Response).StatusCode);
             }
@@ -214,21 +213,6 @@ namespace APP.Tests
             Common.m_lngEditDataBySQL(0, "update cost_app_style set nr='" + pwd + "' where code='PWD'");
         }
 
-        /// <summary>执行 action，按 answer 回答其间的消息框，返回消息框的文字（Mono 的消息框把文字存在 msgbox_text）</summary>
-        public static List<string> Messages(Action action, string answer = "Yes")
-        {
-            var texts = new List<string>();
-            Ui.WithDialogs(action, f =>
-            {
-                var field = f.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
-                if (field != null)
-                {
-                    texts.Add((string)field.GetValue(f));
-                }
-                return false;
-            }, answer);
-            return texts;
-        }
 
         /// <summary>在登录框里填上账号并点“登录”</summary>
         public static bool Fill(Form f, string user, string pwd)
@@ -252,19 +236,5 @@ namespace APP.Tests
             Ui.Pump(100);
         }
 
-        /// <summary>处理消息直到条件成立或超时</summary>
-        public static bool Until(Func<bool> condition, int ms)
-        {
-            var sw = Stopwatch.StartNew();
-            while (!condition())
-            {
-                if (sw.ElapsedMilliseconds > ms)
-                {
-                    return false;
-                }
-                Ui.Pump(20);
-            }
-            return true;
-        }
     }
 }

@@ -32,7 +32,7 @@ namespace APP.Tests
             {
                 var row = (Ucdbsx)Ui.Field<Panel>(form, "pl_db").Controls[0].Controls[0];
                 Ui.Call(row.linkTitle, "OnLinkClicked", new LinkLabelLinkClickedEventArgs(row.linkTitle.Links[0]));
-                Assert.True(Sign.Until(() => TestEnv.Calls().Contains("Firefox.EXE location " + TestEnv.Portal + "/admin/task.jsp?id=3"), 10000));
+                Assert.True(Ui.Until(() => TestEnv.Calls().Contains("Firefox.EXE location " + TestEnv.Portal + "/admin/task.jsp?id=3"), 10000));
                 Assert.StartsWith("Firefox.EXE " + TestEnv.Portal + "/extend/ssoAction!jump.action?clientkey=" + Common.sessionId + "&clientuin=u1001&companyId=c01&ul=", TestEnv.Calls()[0]);
 
                 var tasks = Ui.Field<C1DockingTab>(form, "c1DockingTab1");
@@ -42,8 +42,8 @@ namespace APP.Tests
                 Ui.Call(form, "task_Tick", null, EventArgs.Empty);
                 Assert.True(form.timer3.Enabled);
                 Assert.Contains("结算提醒", Common.Message);
-                Assert.True(Sign.Until(() => form.notifyIcon1.Icon == Ui.Field<Icon>(form, "ico2"), 2000));
-                Assert.True(Sign.Until(() => form.notifyIcon1.Icon == Ui.Field<Icon>(form, "ico1"), 2000));
+                Assert.True(Ui.Until(() => form.notifyIcon1.Icon == Ui.Field<Icon>(form, "ico2"), 2000));
+                Assert.True(Ui.Until(() => form.notifyIcon1.Icon == Ui.Field<Icon>(form, "ico1"), 2000));
 
                 Ui.Call(form, "notifyIcon1_MouseClick", form.notifyIcon1, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0));
                 Assert.False(form.timer3.Enabled);
@@ -107,7 +107,7 @@ namespace APP.Tests
                 grid.OwnerDrawCell += (s, e) => { if (e.Row == 1 && e.Col == 4) { style = e.Style; } };
                 grid.Refresh();
                 Assert.Same(grid.Styles[opens ? "OldLink" : "NewLink"], style);
-                Assert.Equal(opens, Sign.Until(() => TestEnv.Calls().Contains("Firefox.EXE location " + TestEnv.Portal + "/admin/task.jsp?id=3"), opens ? 10000 : 500));
+                Assert.Equal(opens, Ui.Until(() => TestEnv.Calls().Contains("Firefox.EXE location " + TestEnv.Portal + "/admin/task.jsp?id=3"), opens ? 10000 : 500));
             }
             finally
             {

@@ -179,6 +179,34 @@ namespace APP.Tests
             }
         }
 
+        /// <summary>执行 action，按 answer 回答其间的模态框，返回消息框的正文（Mono 的消息框把正文存在 msgbox_text）或其他窗口的标题</summary>
+        public static List<string> Messages(Action action, string answer = "Yes")
+        {
+            var texts = new List<string>();
+            WithDialogs(action, f =>
+            {
+                FieldInfo text = f.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
+                texts.Add(text != null ? (string)text.GetValue(f) : f.Text);
+                return false;
+            }, answer);
+            return texts;
+        }
+
+        /// <summary>处理消息直到条件成立或超过 ms 毫秒</summary>
+        public static bool Until(Func<bool> condition, int ms)
+        {
+            var sw = Stopwatch.StartNew();
+            while (!condition())
+            {
+                if (sw.ElapsedMilliseconds > ms)
+                {
+                    return false;
+                }
+                Pump(20);
+            }
+            return true;
+        }
+
         /// <summary>处理消息约 ms 毫秒</summary>
         public static void Pump(int ms)
         {
