@@ -502,6 +502,12 @@ namespace NorlaLin
                                 {
                                     webBrowser1.Url = new Uri(Application.StartupPath + "\\startpage\\start_title.html");
                                 } break;
+                            case "Color":
+                                if (pictureBox1.Image == null && nr != "")
+                                {//没有背景图片时用调色板颜色
+                                    UpdateColorPalette(Convert.ToInt32(nr));
+                                }
+                                break;
                             case "CellWidth":
                                 _W = Convert.ToInt32(nr);
                                 break;
@@ -1573,6 +1579,28 @@ namespace NorlaLin
         }
         private void UpdateColorPalette(int newIndex)
         {
+            _currentIndex = newIndex;
+            panel1.Invalidate();
+            Bitmap bm = new Bitmap(_palX + 24 * (newIndex + 1), _palY + 24);
+            Graphics gp = Graphics.FromImage(bm);
+            panel1_Paint(panel1, new PaintEventArgs(gp, new Rectangle(0, 0, bm.Width, bm.Height)));
+            gp.Dispose();
+            Color cl = bm.GetPixel(_palX + 24 * newIndex, _palY);
+            pictureBox1.Image = null;
+            Common.pixelImage = null;
+            c1SplitterPanel3.BackColor = cl;
+            this.BackColor = cl;
+            loginColor = cl;
+            c1DockingTab1.BackColor = cl;
+            c1DockingTab1.TabAreaBackColor = cl;
+            c1SplitContainer2.BackColor = cl;
+            c1FlexGrid1.Styles.EmptyArea.BackColor = cl;
+            Common.pixelColor = cl;
+            if (bltagys)
+            {//如果下载窗体运行，修改对于参数
+                ucd.panel1.Image = null;
+                ucd.c1DockingTab1.BackColor = cl;
+            }
         }
         private void panel1_Paint(object sender, PaintEventArgs e)
         {
@@ -1642,6 +1670,7 @@ namespace NorlaLin
                     this.BackgroundImage = null;
                     panel1.Visible = false;
                     Common.m_lngEditDataBySQL(0, "update cost_app_style set nr=" + newIndex + " where code='Color';update cost_app_style set nr='' where code='BJTP'");
+                    UpdateColorPalette(newIndex);
                     panel3.BackColor = Color.Transparent;
                 }
             }

@@ -172,7 +172,7 @@ namespace APP.Tests
             }
         }
 
-        /// <summary>J7：皮肤条列出 bj/ 的图片，点一张换背景并存 BJTP，下次启动用它；点调色板存 Color</summary>
+        /// <summary>J7：皮肤条列出 bj/ 的图片，点一张换背景并存 BJTP，下次启动用它；点调色板存 Color，立即换成该色块的颜色，下次启动也用它</summary>
         [Fact]
         public void Skin_picks_save_the_background_used_at_next_start_and_the_palette_colour()
         {
@@ -199,10 +199,23 @@ namespace APP.Tests
                 Assert.Equal(green, Common.pixelColor);
                 Desk.ClickItem(form, "pf");
                 var panel1 = Ui.Field<Panel>(form, "panel1");
-                Ui.Click(panel1, new Point(20 + 24 * 2 + 5, 16 + 5));
+                Ui.Click(panel1, new Point(20 + 24 * 5 + 5, 16 + 5));
                 Assert.False(panel1.Visible);
-                Assert.Equal("2", TestEnv.Sql("select nr from cost_app_style where code='Color'"));
+                Assert.Equal("5", TestEnv.Sql("select nr from cost_app_style where code='Color'"));
                 Assert.Equal("", TestEnv.Sql("select nr from cost_app_style where code='BJTP'"));
+                Assert.Equal(5, Ui.Field<int>(form, "_currentIndex"));
+                Assert.Equal(Color.FromArgb(78, 0, 0), form.BackColor);
+                Assert.Null(Ui.Field<PictureBox>(form, "pictureBox1").Image);
+            }
+            finally
+            {
+                Desk.Close(form);
+            }
+            form = Desk.Open(false, false);
+            try
+            {
+                Assert.Equal(Color.FromArgb(78, 0, 0), form.BackColor);
+                Assert.Equal(Color.FromArgb(78, 0, 0), Common.pixelColor);
             }
             finally
             {
