@@ -444,20 +444,13 @@ namespace NorlaLin
                     Common.pixelImage = Image.FromFile(sep);
                     Bitmap bm = new Bitmap(sep);
                     Color cl=bm.GetPixel(100, 100);
-                    c1SplitterPanel3.BackColor = cl;
-                    this.BackColor = cl;
-                    loginColor = cl;
-                    c1DockingTab1.BackColor = cl;
-                    c1DockingTab1.TabAreaBackColor = cl;
-                    c1FlexGrid1.Styles.EmptyArea.BackColor = cl;
-                    Common.pixelColor = cl;
+                    SkinColor(cl);
                     if (bltagys)
                     {//如果下载窗体运行，修改对于参数
                         ucd.panel1.BackgroundImage = Image.FromFile(sep);
                         ucd.panel1.BackgroundImageLayout = ImageLayout.Stretch;
                         ucd.c1DockingTab1.BackColor = cl;
                     }
-                    c1SplitContainer2.BackColor = cl;
                 }
                 Common.m_lngGetDataBySQL(0, "select code,mc,nr,type,bz from cost_app_style where type>0 order by sortid", out dt);
                 if (dt.Rows.Count > 0)
@@ -1553,14 +1546,7 @@ namespace NorlaLin
             Common.pixelImage = Image.FromFile(tsmi.Tag.ToString());
             Bitmap bm = new Bitmap(tsmi.Tag.ToString());
             Color cl = bm.GetPixel(100, 100);
-            c1SplitterPanel3.BackColor = cl;
-            this.BackColor = cl;
-            loginColor = cl;
-            c1DockingTab1.BackColor = cl;
-            c1DockingTab1.TabAreaBackColor = cl;
-            c1SplitContainer2.BackColor = cl;
-            c1FlexGrid1.Styles.EmptyArea.BackColor = cl;
-            Common.pixelColor = cl;
+            SkinColor(cl);
             if (bltagys)
             {//如果下载窗体运行，修改对于参数
                 ucd.panel1.Image = Image.FromFile(tsmi.Tag.ToString());
@@ -1577,6 +1563,17 @@ namespace NorlaLin
             panel1.Location = new Point(this.Width - panel1.Width + _palX * 5, 26);
             panel1.Visible = true;
         }
+        private void SkinColor(Color cl)
+        {//桌面各处换成皮肤颜色
+            c1SplitterPanel3.BackColor = cl;
+            this.BackColor = cl;
+            loginColor = cl;
+            c1DockingTab1.BackColor = cl;
+            c1DockingTab1.TabAreaBackColor = cl;
+            c1SplitContainer2.BackColor = cl;
+            c1FlexGrid1.Styles.EmptyArea.BackColor = cl;
+            Common.pixelColor = cl;
+        }
         private void UpdateColorPalette(int newIndex)
         {
             _currentIndex = newIndex;
@@ -1588,14 +1585,7 @@ namespace NorlaLin
             Color cl = bm.GetPixel(_palX + 24 * newIndex, _palY);
             pictureBox1.Image = null;
             Common.pixelImage = null;
-            c1SplitterPanel3.BackColor = cl;
-            this.BackColor = cl;
-            loginColor = cl;
-            c1DockingTab1.BackColor = cl;
-            c1DockingTab1.TabAreaBackColor = cl;
-            c1SplitContainer2.BackColor = cl;
-            c1FlexGrid1.Styles.EmptyArea.BackColor = cl;
-            Common.pixelColor = cl;
+            SkinColor(cl);
             if (bltagys)
             {//如果下载窗体运行，修改对于参数
                 ucd.panel1.Image = null;
