@@ -697,6 +697,8 @@ namespace NorlaLin
                             Directory.CreateDirectory(fileName);
                             continue;
                         }
+                        // A file's folder may have no entry of its own in the archive.
+                        Directory.CreateDirectory(fileName.Substring(0, fileName.LastIndexOf('\\')));
                         fs = File.Create(fileName);
                         int size = 2048;
                         byte[] data = new byte[size];
@@ -781,11 +783,11 @@ namespace NorlaLin
                 winrarPath = obj.ToString();
                 winrar.Close();
 
-                // Drops the first character and the last six characters of the registered value to
-                // get the executable path.
-                winrarPath = winrarPath.Substring(1, winrarPath.Length - 7);
+                // The registered value is the executable path, either plain or quoted and followed
+                // by arguments such as "%1".
+                winrarPath = winrarPath.StartsWith("\"") ? winrarPath.Substring(1, winrarPath.IndexOf('"', 1) - 1) : winrarPath;
                 Directory.CreateDirectory(rarPath);
-                string str = string.Format("x {0} {1} -y", path, rarPath);
+                string str = string.Format("x \"{0}\" \"{1}\" -y", path, rarPath);
                 ProcessStartInfo start = new ProcessStartInfo();//调用winrar，执行命令
                 {
                     start.FileName = winrarPath;

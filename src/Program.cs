@@ -13,11 +13,11 @@ namespace NorlaLin
         {
             // 程序检测到有没呢的东西auto ，就自己进去做事情
 
-            string mycmdstring = Environment.CommandLine.ToString();
+            string[] mycmdstring = Environment.GetCommandLineArgs();
 
-            // Substring match on the whole command line, so any argument or path containing "auto"
-            // also triggers unattended mode.
-            if(mycmdstring.Contains("auto"))
+            // Only an argument "auto" after the program's own path (the Run entry's "APP.exe auto")
+            // switches on unattended mode.
+            if(mycmdstring.Skip(1).Contains("auto"))
             {
                 Common.isAuto = 1;
             }

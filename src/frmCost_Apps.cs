@@ -354,7 +354,7 @@ namespace NorlaLin
                                 string s = str[i];
                                 if (s.ToLower().IndexOf("url") > 0)
                                 {
-                                    System.IO.File.Delete("url");
+                                    System.IO.File.Delete(s);
                                 }
                             }
                             DateTime dtStr = DateTime.Now;
@@ -472,12 +472,13 @@ namespace NorlaLin
                                             if (Common.islogin)
                                             {
                                                 string url = nr + Common.name;
-                                                if (!InternetSetCookie(url, "userId", MD5JJm.Des3.EncodeECB(Common.name).Replace("=", "_") + ";expires=Sun,22-Sep-2015 00:00:00 GMT"))
+                                                string eds = DateTime.Now.AddHours(.2).ToString("r");
+                                                if (!InternetSetCookie(url, "userId", MD5JJm.Des3.EncodeECB(Common.name).Replace("=", "_") + ";expires=" + eds))
                                                 {
                                                     int ERROR = GetLastError();
                                                     MessageBox.Show(ERROR.ToString());
                                                 }
-                                                if (!InternetSetCookie(url, "pwd", MD5JJm.Des3.EncodeECB(Common.pwd).Replace("=", "_") + ";expires=Sun,22-Sep-2015 00:00:00 GMT"))
+                                                if (!InternetSetCookie(url, "pwd", MD5JJm.Des3.EncodeECB(Common.pwd).Replace("=", "_") + ";expires=" + eds))
                                                 {
                                                     MessageBox.Show(GetLastError().ToString());
                                                 }
@@ -608,7 +609,7 @@ namespace NorlaLin
                     if (Common.m_blnBaned)
                     {
                         Common.m_lngGetDataBySQL(0, "select nr from cost_app_style where code in('USER','PWD')", out dt);
-                        if (dt.Rows.Count == 0 || dt.Rows[0]["nr"].ToString().Trim() == "")
+                        if (dt.Rows.Count < 2 || dt.Rows[0]["nr"].ToString().Trim() == "")
                         {
                             return res = 2;
                         }
@@ -866,7 +867,7 @@ namespace NorlaLin
                                     nk.Data = (z + 1).ToString();
                                     nk.Key = jo.GetValue("node") + "|" + jo.GetValue("belongUid");
                                 }
-                                else if (nly != "-")
+                                else if (nl != null)
                                 {
                                     nl.Key = (Common.domain + url);
                                     if (dhico2 != "")
@@ -1546,6 +1547,7 @@ namespace NorlaLin
             Common.pixelImage = Image.FromFile(tsmi.Tag.ToString());
             Bitmap bm = new Bitmap(tsmi.Tag.ToString());
             Color cl = bm.GetPixel(100, 100);
+            bm.Dispose();
             SkinColor(cl);
             if (bltagys)
             {//如果下载窗体运行，修改对于参数
@@ -1758,11 +1760,13 @@ namespace NorlaLin
         {
             Graphics g = e.Graphics;
             g.SmoothingMode = SmoothingMode.AntiAlias;
-            g.DrawString(titleName, new Font("Verdana", 9), new SolidBrush(Color.White), 100, 4);
-            g.DrawRectangle(new Pen(Color.Transparent, 0), 0, 0, titleWidth, 10);//10最大高度如果不控制会延长标题栏
+            Font font = new Font("Verdana", 9);
+            g.DrawString(titleName, font, Brushes.White, 100, 4);
+            g.DrawRectangle(Pens.Transparent, 0, 0, titleWidth, 10);//10最大高度如果不控制会延长标题栏
             //注销按钮
-            g.DrawString("注销", new Font("Verdana", 9), new SolidBrush(Color.White), Width - 250, 4);
-            g.DrawRectangle(new Pen(Color.Transparent, 0), 0, 0, titleWidth, 10);//10最大高度如果不控制会延长标题栏
+            g.DrawString("注销", font, Brushes.White, Width - 250, 4);
+            g.DrawRectangle(Pens.Transparent, 0, 0, titleWidth, 10);//10最大高度如果不控制会延长标题栏
+            font.Dispose();
             base.OnPaint(e);
         }
         private void TitleData(string title, string sh)

@@ -184,6 +184,8 @@ namespace NorlaLin
                 string url1 = "";
                 for (int i = 0; i < list.Count; i++)
                 {
+                    // Fields missing from a record stay empty instead of keeping the previous record's values.
+                    NAME_ = START_USER_NAME_ = CREATE_TIME_ = url1 = "";
                     if (list[i].ContainsKey("NAME_"))
                     {
                         NAME_ = list[i]["NAME_"].ToString();
@@ -231,8 +233,9 @@ namespace NorlaLin
                 }
 
             }
-            catch
+            catch (Exception ex)
             {
+                MessageBox.Show(this, "读取待办失败：" + ex.Message, "我的待办", MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
 
 

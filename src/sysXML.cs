@@ -41,6 +41,7 @@ namespace NorlaLin
 
         public static void Read()     
         {
+            XmlTextReader r = null;
             try
             {
                 try 
@@ -50,7 +51,7 @@ namespace NorlaLin
                 catch{}
 
                 //using reader for easier structured data access.
-                XmlTextReader r = new XmlTextReader(INIfile);
+                r = new XmlTextReader(INIfile);
                 r.XmlResolver = null;
 
                 while(r.Read()) 
@@ -80,7 +81,10 @@ namespace NorlaLin
                 r.Close();          
             }
             catch (Exception)
-            { }
+            {
+                if (r != null)
+                    r.Close();
+            }
         }
 
 
@@ -133,7 +137,8 @@ namespace NorlaLin
             //using reader for easier structured data access.
             XmlTextReader r = new XmlTextReader(upXMLfile);
             r.XmlResolver = null;
-
+            try
+            {
                 while(r.Read()) 
                 { 
                     if(r.NodeType == XmlNodeType.Document) 
@@ -171,9 +176,11 @@ namespace NorlaLin
                         }
                     }
                 } 
-            
-            r.Close();          
-       
+            }
+            finally
+            {
+                r.Close();
+            }
         }
 
 
@@ -203,9 +210,9 @@ namespace NorlaLin
                 cs.FlushFinalBlock();
                 return Convert.ToBase64String(ms.ToArray());
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                return e.Message;
+                return null;
             }
 
         }
@@ -227,9 +234,9 @@ namespace NorlaLin
                 System.Text.Encoding encoding = System.Text.Encoding.UTF8;
                 return encoding.GetString(ms.ToArray());
             }
-            catch (Exception e)
+            catch (Exception)
             {
-                return e.Message;
+                return null;
             }
         }
 

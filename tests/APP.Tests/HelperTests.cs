@@ -109,6 +109,16 @@ namespace APP.Tests
             Assert.DoesNotContain("口令", sysXML.DecryptText(sysXML.FTPPwd));
         }
 
+        /// <summary>密钥不足八位（默认的空密钥）或密文不是 Base64 时，加密、解密返回 null，不把异常消息当结果</summary>
+        [Fact]
+        public void Encrypt_and_decrypt_give_null_when_they_fail()
+        {
+            sysXML.strkey = "";
+            Assert.Null(sysXML.EncryptText("口令"));
+            sysXML.strkey = "k1234567";
+            Assert.Null(sysXML.DecryptText("不是密文"));
+        }
+
         /// <summary>UnZip：解出文件与目录并显示进度，跳出目标目录的条目不解；压缩包不存在或损坏时为 false</summary>
         [Fact]
         public void UnZip_extracts_with_progress_and_keeps_inside_the_folder()
@@ -128,6 +138,15 @@ namespace APP.Tests
             Assert.False(Common.UnZip(Path.Combine(dir, "nosuch.zip"), Path.Combine(dir, "out"), "", prog, label));
         }
 
+        /// <summary>UnZip：没有目录条目的子目录照样建出</summary>
+        [Fact]
+        public void UnZip_creates_folders_that_have_no_entry_of_their_own()
+        {
+            string zip = Zip("d.zip", "x/y/d.txt=丁");
+            Assert.True(Common.UnZip(zip, Path.Combine(dir, "out"), "", new ProgressBar(), new Label()));
+            Assert.Equal("丁", File.ReadAllText(Path.Combine(dir, "out", "x", "y", "d.txt")));
+        }
+
         /// <summary>UnRAR 从注册表 App Paths 找 WinRAR 并让它解压；未登记时把异常抛给调用者</summary>
         [Fact]
         public void UnRAR_runs_the_registered_WinRAR()
@@ -141,6 +160,19 @@ namespace APP.Tests
             Assert.True(Common.UnRAR(archive, Path.Combine(dir, "rar"), "c.rar"));
             Assert.Equal("丙", File.ReadAllText(Path.Combine(dir, "rar", "c.txt")));
             Assert.Contains("WinRAR.exe x " + archive + " " + Path.Combine(dir, "rar") + " -y", TestEnv.Calls());
+        }
+
+        /// <summary>UnRAR：App Paths 的值是不带引号的 WinRAR 路径时也能用；带空格的压缩包与目标目录各自整体交给 WinRAR</summary>
+        [Fact]
+        public void UnRAR_takes_a_plain_registered_path_and_paths_with_spaces()
+        {
+            string archive = Zip("e f.rar", "e.txt=戊");
+            using (RegistryKey k = Registry.LocalMachine.CreateSubKey(AppPaths))
+            {
+                k.SetValue("", Path.Combine(TestEnv.Repo, "stubs", "bin", "WinRAR.exe"));
+            }
+            Assert.True(Common.UnRAR(archive, Path.Combine(dir, "r a r"), "e f.rar"));
+            Assert.Equal("戊", File.ReadAllText(Path.Combine(dir, "r a r", "e.txt")));
         }
 
         /// <summary>m_mthRegistryOperate：无 crcost 键时建键存 strPath；有键用其 dbpath；键无 dbpath 时提示并用 strPath</summary>

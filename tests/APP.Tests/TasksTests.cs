@@ -1,6 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
 using System.Windows.Forms;
 using C1.Win.C1Command;
 using C1.Win.C1FlexGrid;
@@ -117,6 +122,63 @@ namespace APP.Tests
                 }
                 form.Dispose();
             }
+        }
+
+        /// <summary>门户的待办答复为 body 时打开 frmWorkDg，交表格给 check，返回其间消息框的正文</summary>
+        private static List<string> WorkGrid(string body, Action<C1FlexGrid> check)
+        {
+            TestEnv.Reset();
+            var free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            Common.domain = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            var server = new HttpListener();
+            server.Prefixes.Add(Common.domain + "/");
+            server.Start();
+            new Thread(() =>
+            {
+                try
+                {
+                    HttpListenerContext c = server.GetContext();
+                    byte[] b = Encoding.UTF8.GetBytes(body);
+                    c.Response.OutputStream.Write(b, 0, b.Length);
+                    c.Response.Close();
+                }
+                catch
+                {
+                }
+            }) { IsBackground = true }.Start();
+            var dg = new frmWorkDg();
+            try
+            {
+                List<string> seen = Ui.Messages(() => { dg.Show(); Ui.Pump(300); });
+                check(Ui.Field<C1FlexGrid>(dg, "c1FlexGrid1"));
+                return seen;
+            }
+            finally
+            {
+                dg.Dispose();
+                server.Close();
+            }
+        }
+
+        /// <summary>frmWorkDg：记录缺的字段（如链接）留空，不沿用上一条待办的</summary>
+        [Fact]
+        public void Task_grid_row_keeps_to_its_own_record()
+        {
+            WorkGrid("[{\"NAME_\":\"甲\",\"START_USER_NAME_\":\"乙\",\"CREATE_TIME_\":\"t\",\"url\":\"a.jsp\"},{\"NAME_\":\"丙\"}]", grid =>
+            {
+                Assert.Equal("|丙|", string.Join("|", Enumerable.Range(1, 3).Select(c => grid[2, c])));
+                Assert.Equal(Common.domain + "/a.jsp", Ui.Field<string>(grid[1, 4], "_url"));
+                Assert.Equal("", Ui.Field<string>(grid[2, 4], "_url"));
+            });
+        }
+
+        /// <summary>frmWorkDg：待办读不出（答复为 null）时告诉用户</summary>
+        [Fact]
+        public void Task_grid_tells_when_the_tasks_cannot_be_read()
+        {
+            Assert.Contains(WorkGrid("null", grid => Assert.Equal(1, grid.Rows.Count)), m => m.StartsWith("读取待办失败"));
         }
     }
 }
