@@ -37,7 +37,7 @@ namespace NorlaLin.DBHelper
         private static byte s_bytDatabase_Selector = 0;
         /// <summary>
         /// This is the fallback that m_bytCurrentDatabase_Selector returns while the instance
-        /// selector is none (255). m_mthGetDateCurrentTimeByDataBase also reads it directly.
+        /// selector is none (255).
         /// </summary>
         public static byte bytDatabase_Selector
         {
@@ -815,7 +815,7 @@ namespace NorlaLin.DBHelper
             // The result is an array of new, unnamed parameters. A count of 0 gives an empty
             // array, and a negative count throws.
             objDPArr = null;
-            byte bytDBType = 0;
+            byte bytDBType = m_bytCurrentDatabase_Selector();
             switch (bytDBType)
             {
                 case (byte)enumDatabase_Selector.bytSqlite:  //bytDatabase_Selector = 0
@@ -1056,16 +1056,16 @@ namespace NorlaLin.DBHelper
             try
             {
                 string strSQL = string.Empty;
-                // The SQL dialect is chosen from the static selector, not this instance's
-                // selector. For any value other than 0 or 1 strSQL stays empty, so the query call
-                // returns -1 and the local clock is kept.
-                if (DBService.bytDatabase_Selector == 0)
+                // The SQL dialect follows this instance's selector. For any value other than 0 or 1
+                // strSQL stays empty, so the query call returns -1 and the local clock is kept.
+                byte bytDBType = m_bytCurrentDatabase_Selector();
+                if (bytDBType == 0)
                 {
                     // 'localtime' makes SQLite return local time, matching getdate() on SQL
                     // Server.
                     strSQL = "select datetime('now','localtime') sysdate";
                 }
-                else if (DBService.bytDatabase_Selector == 1)
+                else if (bytDBType == 1)
                 {
                     strSQL = "select getdate() sysdate";
                 }

@@ -60,6 +60,9 @@ namespace NorlaLin.DBHelper
         public long lngGetDataTableWithParameters(string strSQL, string strDSN, bool blnReadOnly, ref DataTable dtlData, params IDataParameter[] Params)
         {
             long lngReturn = 1;
+            // The log shows the statement with its '?' marks filled in, so it keeps the text
+            // from before they become @1, @2 and so on.
+            string strPrepareSQL = strSQL;
             strSQL = strGetSQLServerSQLPara(strSQL);
 
             SqlCommand cmdSQL = null;
@@ -68,7 +71,7 @@ namespace NorlaLin.DBHelper
             try
             {
                 m_ObjLog.Log2File(m_ObjLog.m_strGetFilePath + @"\log.txt",
-                    "调用方法：lngGetDataTableWithParameters \r\n" + m_strGetLogSQL(strSQL, Params));
+                    "调用方法：lngGetDataTableWithParameters \r\n" + m_strGetLogSQL(strPrepareSQL, Params));
 
                 dbConn.Open();
                 cmdSQL = new SqlCommand(strSQL, dbConn);
@@ -231,7 +234,7 @@ namespace NorlaLin.DBHelper
         }
 
         /// <summary>
-        /// Runs the statements in array order on one connection and adds each row count to
+        /// Runs the statements in array order in one transaction and adds each row count to
         /// lngRecordsAffected. The count is added to, not reset, so the caller must start it at 0.
         /// For example, 0 + 3 + 2 gives 5, and a statement reporting -1 lowers the sum by one.
         /// </summary>
@@ -241,24 +244,29 @@ namespace NorlaLin.DBHelper
             LogText m_ObjLog = new LogText();   
             SqlCommand cmdSQL = null;
             SqlConnection dbConn = new SqlConnection(strDSN);
+            SqlTransaction trans = null;
             try
             {
                 m_ObjLog.Log2File(m_ObjLog.m_strGetFilePath + @"\log.txt",
-                    "调用方法：lngExecuteSQL \r\n" + strSQL);
+                    "调用方法：lngExecuteSQLWithTrans \r\n" + string.Join("\r\n", strSQL));
 
                 dbConn.Open();
+                trans = dbConn.BeginTransaction();
 
-                // An exception from any statement stops the loop, and the remaining statements are
-                // not run.
+                // An exception from any statement stops the loop, the remaining statements are
+                // not run and the earlier ones are rolled back.
                 foreach (string s in strSQL)
                 {
-                    cmdSQL = new SqlCommand(s, dbConn);
+                    cmdSQL = new SqlCommand(s, dbConn, trans);
                     cmdSQL.CommandTimeout = 3000;
                     lngRecordsAffected += cmdSQL.ExecuteNonQuery();
                 }
+                trans.Commit();
             }
             catch (Exception ex)
             {
+                if (trans != null)
+                    trans.Rollback();
                 m_ObjLog.Log2File(m_ObjLog.m_strGetFilePath + @"\log.txt",
                     "异常详情： \r\n" + ex.Message);
                 throw ex;
@@ -356,9 +364,13 @@ namespace NorlaLin.DBHelper
                     return 0;
                 }
 
-                // DataTable2Xml returns null when conversion fails, so strData can be null even
-                // though the method returns 1.
+                // DataTable2Xml returns null when conversion fails.
                 strData = this.DataTable2Xml(dtlData, "Data", "Row");
+                if (strData == null)
+                {
+                    rows = 0;
+                    return 0;
+                }
                 rows = dtlData.Rows.Count;
             }
             catch (Exception ex)
@@ -394,7 +406,10 @@ namespace NorlaLin.DBHelper
                 cmdSQL.CommandTimeout = 3000;
                 dbConn.Open();
                 cmdSQL.Prepare();
-                drdData = cmdSQL.ExecuteReader();
+                // The reader closes the connection when the caller closes it, so the finally
+                // block below leaves the connection and the command to the reader.
+                drdData = cmdSQL.ExecuteReader(CommandBehavior.CloseConnection);
+                dbConn = null;
             }
             catch (Exception ex)
             {
@@ -567,12 +582,12 @@ namespace NorlaLin.DBHelper
                      "调用方法：lngExecSPWithParameters \r\n" + strProcName);
 
                 StringBuilder sbTemp = new StringBuilder();
-                // A null Value throws here, before the connection is opened.
+                // A null Value is logged as an empty string.
                 for (int i = 0; i < arrParams.Length; i++)
                 {
                     sbTemp.Append(i.ToString());
                     sbTemp.Append(": = ");
-                    sbTemp.Append(arrParams[i].Value.ToString());
+                    sbTemp.Append(Convert.ToString(arrParams[i].Value));
                     sbTemp.Append(" ; ");
                 }
 

@@ -176,7 +176,7 @@ namespace NorlaLin.DBHelper
                 {
                     sbParam.Append(i.ToString()); ;
                     sbParam.Append(": = ");
-                    sbParam.Append(Params[i].Value.ToString());
+                    sbParam.Append(Convert.ToString(Params[i].Value));
                     sbParam.Append(" ; ");
                 }
 
@@ -346,14 +346,14 @@ namespace NorlaLin.DBHelper
             {
                 cmd = objCnn.CreateCommand();
                 cmd.CommandTimeout = 3000;
-                // Statements run in array order. An empty array commits an empty transaction. The
-                // affected-row count is not written by this overload.
+                // Statements run in array order. An empty array commits an empty transaction. Each
+                // statement's row count is added to lngRecordsAffected.
                 foreach (string s in strSQL)
                 {
                     cmd.CommandText = s;
                     // The first failing statement stops the loop, and the whole batch is rolled
                     // back.
-                    cmd.ExecuteNonQuery();
+                    lngRecordsAffected += cmd.ExecuteNonQuery();
                 }
                 trans.Commit();
             }
@@ -467,6 +467,12 @@ namespace NorlaLin.DBHelper
                 // Every row becomes a Row element under a Data root, with one attribute per
                 // column.
                 strData = DataTable2Xml(tb, "Data", "Row");
+                // DataTable2Xml returns null when the conversion fails.
+                if (strData == null)
+                {
+                    rows = 0;
+                    return 0;
+                }
                 rows = tb.Rows.Count;
             }
             catch (Exception ex)
@@ -504,7 +510,10 @@ namespace NorlaLin.DBHelper
                 // The statement is prepared before the reader is created, so syntax errors are
                 // raised here and logged by the catch block below.
                 cmd.Prepare();
-                drdData = cmd.ExecuteReader();
+                // The reader closes the connection when the caller closes it, so the finally
+                // block below leaves the connection and the command to the reader.
+                drdData = cmd.ExecuteReader(CommandBehavior.CloseConnection);
+                objCnn = null;
             }
             catch (Exception ex)
             {

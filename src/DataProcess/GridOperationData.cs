@@ -87,8 +87,10 @@ namespace NorlaLin.DataProcess
 
                 lngResult = _objDBAccess.DoExcuteDataTable(dt);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                PublicTools.LogText _objLogText = new PublicTools.LogText();
+                _objLogText.LogError(ex);
             }
             finally
             {
@@ -154,6 +156,9 @@ namespace NorlaLin.DataProcess
                 // finally block still disposes the service.
                 if (lngResult != 1 || lngReturnValue != 1)
                 {
+                    // SetAbort throws outside a COM+ context, and the catch below then returns
+                    // lngResult, so it is set to -1 first.
+                    lngResult = -1;
                     // Votes to abort the surrounding COM+ transaction before returning.
                     System.EnterpriseServices.ContextUtil.SetAbort();
                     return -1;

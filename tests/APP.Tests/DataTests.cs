@@ -257,6 +257,75 @@ namespace APP.Tests
             }
         }
 
+        private static string Conn(byte db)
+        {
+            return "Data Source=" + Common.strDBPath[db] + ";Version=3;Password=DB_PASSWORD_PLACEHOLDER;";
+        }
+
+        /// <summary>SqLiteDBHelper 返回的 DataReader 能读出行（连接随读取器关闭）</summary>
+        [Fact]
+        public void DataReader_of_the_SQLite_helper_reads_its_rows()
+        {
+            byte db = NewDb("create table t (mc text)", "insert into t values ('a')", "insert into t values ('b')");
+            IDataReader rdr = null;
+            Assert.Equal(1, new SqLiteDBHelper().lngGetDataReader("select mc from t order by mc", Conn(db), ref rdr));
+            var names = new List<string>();
+            while (rdr.Read())
+            {
+                names.Add(rdr.GetString(0));
+            }
+            rdr.Close();
+            Assert.Equal(new[] { "a", "b" }, names);
+        }
+
+        /// <summary>列名不能作 XML 属性名时 lngGetXMLDataTable 返回 0，不报成功</summary>
+        [Fact]
+        public void XML_table_that_cannot_convert_returns_zero()
+        {
+            byte db = NewDb("create table t (id int)");
+            string xml = "x";
+            int rows = -1;
+            var helper = new SqLiteDBHelper();
+            Assert.Equal(1, helper.lngGetXMLDataTable("select 1 as id", Conn(db), ref xml, ref rows));
+            Assert.Equal("<Data><Row id=\"1\" /></Data>", xml);
+            Assert.Equal(0, helper.lngGetXMLDataTable("select 1 as [a b]", Conn(db), ref xml, ref rows));
+        }
+
+        /// <summary>DataTable 写回失败（主键重复）时记录并弹出错误框，返回 0</summary>
+        [Fact]
+        public void A_failing_DataTable_write_shows_the_error()
+        {
+            byte db = NewDb("create table t (id integer primary key, mc text)", "insert into t values (1, 'a')");
+            DataTable dt;
+            Common.m_lngGetDataBySQL(db, "select * from t", out dt);
+            dt.TableName = "t";
+            dt.Rows.Add(1, "b");
+            long r = -1;
+            var seen = Dialogs(() => r = Common.m_lngEditDataByDataTable(db, dt));
+            Assert.Equal(0, r);
+            Assert.Contains(seen, s => s.Contains("Logerror.txt") && s.Contains("constraint"));
+        }
+
+        /// <summary>config.sys 选了 SQL Server 时 CreateDatabaseParameter 造 SqlParameter</summary>
+        [Fact]
+        public void Parameters_follow_the_configured_engine()
+        {
+            File.WriteAllText(Path.Combine(TestEnv.Dir, "config.sys"), "[SQL_SERVER.bytProject]\nUse=1\n");
+            IDataParameter[] arr;
+            new DBService { m_blnReLoadDBConfig = true }.CreateDatabaseParameter(2, out arr);
+            Assert.All(arr, x => Assert.IsType<System.Data.SqlClient.SqlParameter>(x));
+        }
+
+        /// <summary>二进制写入没有改到一行时返回 -1（不报成功）</summary>
+        [Fact]
+        public void Binary_write_that_changes_no_row_returns_minus_one()
+        {
+            byte db = NewDb("create table t (id integer primary key, data blob)");
+            long r = 0;
+            Dialogs(() => r = Common.m_lngEditDataBySqlBinary(db, new byte[] { 1 }, "update t set data = ? where id = 5"));
+            Assert.Equal(-1, r);
+        }
+
         /// <summary>专业名称：0–4 各有名称，其它值同 0</summary>
         [Theory]
         [InlineData(4, "园林")]
