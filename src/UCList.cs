@@ -117,6 +117,12 @@ namespace NorlaLin
             }
             catch (Exception ex)
             {
+                button1.ForeColor = Color.White;
+                button1.Text = "下载";
+                MessageBox.Show("安装失败，请联系管理员？", Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Question);
+                button1.Enabled = true;
+                progressBar1.Visible = false;
+                label2.Visible = false;
                 blurl = false;
             }
             return blurl;
@@ -159,8 +165,8 @@ namespace NorlaLin
                             label2.Visible = false;
                             return false;
                         }
-                        if (System.IO.File.Exists(Application.StartupPath + "/temp/" + this.Tag.ToString() + ".exe"))
-                            Process.Start(Application.StartupPath + "/temp/" + this.Tag.ToString() + ".exe");
+                        if (System.IO.File.Exists(Application.StartupPath + "/temp/" + this.Tag.ToString() + "/" + this.Tag.ToString() + ".exe"))
+                            Process.Start(Application.StartupPath + "/temp/" + this.Tag.ToString() + "/" + this.Tag.ToString() + ".exe");
                     }
                 }
                 else
@@ -177,6 +183,12 @@ namespace NorlaLin
             }
             catch
             {
+                button1.ForeColor = Color.White;
+                button1.Text = "下载";
+                MessageBox.Show("安装失败？", Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Question);
+                button1.Enabled = true;
+                progressBar1.Visible = false;
+                label2.Visible = false;
                 blurl = false;
             }
             return blurl;
@@ -347,8 +359,16 @@ namespace NorlaLin
                            
                             DirectoryInfo localpath = new DirectoryInfo(selectpath);
                             label8.Visible = true;
-                            CopyFile(localpath, cpath);//复制文件
+                            bool copied = CopyFile(localpath, cpath);//复制文件
                             label8.Visible = false;
+                            if (!copied)//有文件没复制成功（如被运行中的程序占用）：保留下载的文件，不记录
+                            {
+                                button1.ForeColor = Color.White;
+                                button1.Text = "下载";
+                                MessageBox.Show("更新失败，请关闭正在运行的程序后重试！", Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Question);
+                                button1.Enabled = true;
+                                return;
+                            }
                             if (Directory.Exists(selectpath))
                             {
                                 Directory.Delete(selectpath, true);
@@ -393,10 +413,12 @@ namespace NorlaLin
             }
             catch (Exception exp)
             {
-                if (System.Diagnostics.Debugger.IsAttached)
-                {
-                    MessageBox.Show(exp.Message);
-                }
+                button1.ForeColor = Color.White;
+                button1.Text = "下载";
+                MessageBox.Show(exp.Message);
+                button1.Enabled = true;
+                progressBar1.Visible = false;
+                label2.Visible = false;
             }
         }
         #endregion
@@ -437,8 +459,9 @@ namespace NorlaLin
                     RegistryKey personalKey = null;
                     personalKey = Registry.LocalMachine.OpenSubKey(
                         @"Software\\Microsoft\\Windows NT\\CurrentVersion\\AppCompatFlags\\Layers", true);
-                    //设置键值
-                    string nameValue = "\"" + Application.StartupPath + "/software/" + dir + "/" + name + "\"= \"WINXPSP2\"";
+                    //设置键值：值名是程序的完整路径，值是兼容模式
+                    name = Path.GetFullPath(Application.StartupPath + "/software/" + dir + "/" + name);
+                    string nameValue = "WINXPSP2";
                     if (personalKey == null)
                     {
                         personalKey = Registry.LocalMachine.CreateSubKey(
@@ -455,6 +478,7 @@ namespace NorlaLin
                     }
 
                     personalKey.SetValue(name, nameValue);
+                    personalKey.Close();
                 }
             }
             catch (Exception exp)
@@ -472,13 +496,15 @@ namespace NorlaLin
         {
             bool flag = false;
             float percent = 0;
+            HttpWebResponse Myrp = null;
+            Stream so = null;
             prog.Visible = true;
             label1.Visible = true;
             try
             {
                 HttpWebRequest Myrq =(HttpWebRequest)HttpWebRequest.Create(URL); 
                 Myrq.Proxy = null;
-                HttpWebResponse Myrp = (HttpWebResponse)Myrq.GetResponse();
+                Myrp = (HttpWebResponse)Myrq.GetResponse();
                 if (fileUnit == "G")
                 {
                         System.Convert.ToInt64((fileSize * 1024 * 1024 * 1024));
@@ -492,10 +518,10 @@ namespace NorlaLin
                         System.Convert.ToInt64((fileSize * 1024));
                 }
                 Stream st = Myrp.GetResponseStream();
-                Stream so = new FileStream(filename, FileMode.Create, FileAccess.Write);
+                so = new FileStream(filename, FileMode.Create, FileAccess.Write);
                 if (prog != null)
                 {
-                    prog.Maximum = (int)Myrp.ContentLength;
+                    prog.Maximum = (int)Math.Min(Math.Max(Myrp.ContentLength, 0), int.MaxValue);
                 }
                 long totalDownloadedByte = Myrp.ContentLength;
                 long totalDownloadByte = 0;
@@ -506,8 +532,8 @@ namespace NorlaLin
                     Common.isDown = false;
                     totalDownloadByte = osize + totalDownloadByte;
                     so.Write(by, 0, osize);
-                    prog.Value = (int)totalDownloadByte;
-                    percent = (float)totalDownloadByte / (float)totalDownloadedByte * 100;
+                    prog.Value = (int)Math.Min(totalDownloadByte, prog.Maximum);
+                    percent = totalDownloadedByte > 0 ? (float)totalDownloadByte / (float)totalDownloadedByte * 100 : 0;
                     label1.Text = (Convert.ToInt32(percent)).ToString() + "%";
                     System.Windows.Forms.Application.DoEvents();
                 }
@@ -519,6 +545,8 @@ namespace NorlaLin
             }
             catch (Exception ex)
             {
+                if (so != null) so.Close();
+                if (Myrp != null) Myrp.Close();
                 flag = false;
             }
             return flag;
@@ -563,9 +591,10 @@ namespace NorlaLin
                 RecursionShow(foldItem, dowexe, dowico);//递归遍历文件夹
             }
         }
-        //复制文件
-        private void CopyFile(DirectoryInfo objDirectory, string cpath)
+        //复制文件，有文件复制失败时返回false
+        private bool CopyFile(DirectoryInfo objDirectory, string cpath)
         {
+            bool copied = true;
             try
             {
                 string objFullName = objDirectory.FullName;//获取文件夹全名
@@ -581,7 +610,7 @@ namespace NorlaLin
                     }
                     catch
                     {
-
+                        copied = false;
                     }
                 }
                 foreach (DirectoryInfo foldItem in objDirectContainer)
@@ -590,14 +619,15 @@ namespace NorlaLin
                     {
                         Directory.CreateDirectory(objFullName.Replace(this.Tag.ToString(), cpath) + "/" + foldItem.Name);
                     }
-                    CopyFile(foldItem, cpath);//递归遍历文件夹
+                    copied = CopyFile(foldItem, cpath) && copied;//递归遍历文件夹
 
                 }
             }
             catch
             {
-
+                copied = false;
             }
+            return copied;
         }
         #endregion
         #region 复制文件  按照流,带进度条显示     拷贝

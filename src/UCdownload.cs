@@ -301,10 +301,9 @@ namespace NorlaLin
                                 if (jay.Current.Key.Contains("docCreated"))//更新日期
                                 {
                                     lst.label4.Visible = true;
-                                    // Keeps the text before the first space of docCreated. A value
-                                    // with no space makes Substring throw, and the outer catch
-                                    // then ends the whole list.
-                                    lst.label4.Text = "更新日期:" + jay.Current.Value.ToString().Substring(0, jay.Current.Value.ToString().IndexOf(' '));
+                                    // Keeps the text before the first space of docCreated, or all of
+                                    // it when it holds only a date.
+                                    lst.label4.Text = "更新日期:" + jay.Current.Value.ToString().Split(' ')[0];
                                 }
                                 if (jay.Current.Key.Contains("size"))//大小
                                 {
@@ -599,6 +598,7 @@ namespace NorlaLin
             // skin or image 0, while "-" means expanded and shows imagej or image 1.
             if (pb.Tag.ToString().Split('|').Length > 3)//第四个位置
             {
+                Image old = pb.BackgroundImage;
                 if (pb.Tag.ToString().Split('|')[3] == "-")
                 {
                     pb.Tag = pb.Tag.ToString().Replace("-", "+");
@@ -623,6 +623,7 @@ namespace NorlaLin
                         pb.BackgroundImage = Image.FromFile(Application.StartupPath + Common.imagej);
                     }
                 }
+                if (old != null) old.Dispose();//换下的图释放，皮肤图文件不再被占用
             }
                 }
 
@@ -638,8 +639,8 @@ namespace NorlaLin
         {
             // Compares dotted versions part by part after dropping anything from "(" on, and the
             // first differing part decides. "4.5.23.1024" against "4.5.9.2000" gives true. Equal
-            // versions and non-numeric parts give false. When all shared parts match and the
-            // server version has more parts, the index error is swallowed and the result is false.
+            // versions and non-numeric parts give false. A part the local version lacks counts as
+            // 0, so "2.1.0.1" against "2.1.0" gives true.
             bool flag = false;
             //获取1的版本1。2。
             string s1 = strV1.Split('(')[0];
@@ -654,7 +655,7 @@ namespace NorlaLin
                 for (int i = 0; i < strA.Length; i++)
                 {
                     int i1 = int.Parse(strA[i].Trim());
-                    int i2 = int.Parse(strB[i].Trim());
+                    int i2 = i < strB.Length ? int.Parse(strB[i].Trim()) : 0;
                     if (i1 > i2)
                     {
                         //有更新

@@ -75,13 +75,13 @@ namespace APP.Tests
             }
         }
 
-        /// <summary>门户版本与本地版本逐段比较，第一段不同者决定；“(”后忽略；相同、非数字或服务器段数更多时为 false</summary>
+        /// <summary>门户版本与本地版本逐段比较，第一段不同者决定；“(”后忽略；本地缺的段算 0；相同或非数字时为 false</summary>
         [Theory]
         [InlineData("4.5.23.1024", "4.5.9.2000", true)]
         [InlineData("2.1.0.0(beta)", "2.0.9.9", true)]
         [InlineData("2.0.0.0", "2.1.0.0", false)]
         [InlineData("2.1.0.0", "2.1.0.0", false)]
-        [InlineData("2.1.0.1", "2.1.0", false)]
+        [InlineData("2.1.0.1", "2.1.0", true)]
         [InlineData("1.x", "1.0", false)]
         public void CheckVersion_is_true_only_for_a_newer_portal_version(string portal, string local, bool newer)
         {
@@ -227,6 +227,88 @@ namespace APP.Tests
                 Assert.False(lst.progressBar1.Visible);
             }
             Assert.Equal("0", TestEnv.Sql("select count(*) from cost_app_set where appid='F1'"));
+        }
+
+        /// <summary>子项（type 5）更新时主程序目录里的文件被占用：提示失败，下载的文件留着、不记行、按钮可再点；放开后再点就复制进去并记行</summary>
+        [Fact]
+        public void Sub_item_update_with_a_locked_file_keeps_the_download_and_can_be_retried()
+        {
+            TestEnv.Reset();
+            Clean("G300");
+            Clean("G300-1");
+            Directory.CreateDirectory(TestEnv.Dir + "/software/G300");
+            string target = TestEnv.Dir + "/software/G300/G300-1.dat";
+            File.WriteAllText(target, "old");
+            using (var host = Host("[" + Item("G300-1", "5", "\"dpath\":\"" + TestEnv.Portal + "/download/G300-1.zip\",") + "]"))
+            {
+                UCList lst = Rows((UCdownload)host.Controls[0])[0];
+                using (new FileStream(target, FileMode.Open, FileAccess.Read, FileShare.None))
+                {
+                    Assert.Equal(new[] { "更新失败，请关闭正在运行的程序后重试！" }, Ui.Messages(() => Ui.Click(lst.button1, new Point(5, 5))));
+                }
+                Assert.True(lst.button1.Enabled);
+                Assert.True(File.Exists(TestEnv.Dir + "/software/G300-1/G300-1.dat"));
+                Assert.Equal("0", TestEnv.Sql("select count(*) from cost_app_set where appid='G300-1'"));
+
+                Assert.Empty(Ui.Messages(() => Ui.Click(lst.button1, new Point(5, 5))));
+                Assert.Equal("删除", lst.button1.Text);
+            }
+            Assert.StartsWith("华东地区定额库", File.ReadAllText(target));
+            Assert.False(Directory.Exists(TestEnv.Dir + "/software/G300-1"));
+            Assert.Equal("1", TestEnv.Sql("select count(*) from cost_app_set where appid='G300-1'"));
+            Clean("G300");
+        }
+
+        /// <summary>第三方软件是压缩包时解压到 temp/appid/，运行其中的 appid.exe</summary>
+        [Fact]
+        public void Third_party_archive_is_unpacked_and_the_exe_inside_runs()
+        {
+            TestEnv.Reset();
+            if (Directory.Exists(TestEnv.Dir + "/temp/A100"))
+            {
+                Directory.Delete(TestEnv.Dir + "/temp/A100", true);
+            }
+            using (var host = Host("[" + Item("A100", "3", "\"dpath\":\"" + TestEnv.Portal + "/download/A100.zip\",") + "]"))
+            {
+                UCList lst = Rows((UCdownload)host.Controls[0])[0];
+                Assert.Empty(Ui.Messages(() => Ui.Click(lst.button1, new Point(5, 5))));
+                Assert.Equal("删除", lst.button1.Text);
+            }
+            Assert.True(Ui.Until(() => TestEnv.Calls().Any(c => c.StartsWith("A100.exe")), 5000), string.Join("\n", TestEnv.Calls()));
+            Directory.Delete(TestEnv.Dir + "/temp/A100", true);
+        }
+
+        /// <summary>安装中出错（type 5 的 appid 里没有“-”）：报出错误，按钮回到可点的“下载”</summary>
+        [Fact]
+        public void Error_during_install_is_reported_and_restores_button()
+        {
+            TestEnv.Reset();
+            using (var host = Host("[" + Item("X5", "5") + "]"))
+            {
+                UCList lst = Rows((UCdownload)host.Controls[0])[0];
+                Assert.Single(Ui.Messages(() => Ui.Click(lst.button1, new Point(5, 5))));
+                Assert.Equal("下载", lst.button1.Text);
+                Assert.True(lst.button1.Enabled);
+            }
+        }
+
+        /// <summary>兼容性写入（Mainsoft.ini 的 ext=WINXPSP2）：值名是程序的完整路径，值是 WINXPSP2</summary>
+        [Fact]
+        public void SetCMPT_names_the_program_path_and_sets_the_XP_layer()
+        {
+            string layers = @"Software\Microsoft\Windows NT\CurrentVersion\AppCompatFlags\Layers", exe = TestEnv.Dir + "/software/A9/A9.exe";
+            using (var key = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(layers))
+            {
+                key.DeleteValue(exe, false);
+            }
+            using (var lst = new UCList())
+            {
+                lst.SetCMPT("A9.exe", "A9");
+            }
+            using (var key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(layers))
+            {
+                Assert.Equal("WINXPSP2", key.GetValue(exe));
+            }
         }
 
         // ---- helpers ----
