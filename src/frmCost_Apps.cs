@@ -617,7 +617,7 @@ namespace NorlaLin
                         Common.name = dt.Rows[0]["nr"].ToString();
                         Common.pwd = dt.Rows[1]["nr"].ToString();
                         string pwd = dt.Rows[1]["nr"].ToString();
-                        bool snn = Common.LoginLoad(Common.domain + "/loginAction!login.action?userId=" + name + "&pwd=" + pwd + "&loginType=1");
+                        bool snn = Common.LoginLoad(Common.domain + "/loginAction!login.action?userId=" + Uri.EscapeDataString(name) + "&pwd=" + Uri.EscapeDataString(pwd) + "&loginType=1");
                         if (snn)
                         {
                             if (Common.strTile != "")
