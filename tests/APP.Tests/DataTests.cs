@@ -136,7 +136,7 @@ namespace APP.Tests
         public void ReLoadDBConfig_reads_config_sys_or_takes_the_defaults(bool withConfig)
         {
             byte db = NewDb("create table t (id int)", "insert into t values (5)");
-            string conn = "Data Source=" + Common.strDBPath[db] + ";Version=3;Password=DB_PASSWORD_PLACEHOLDER;";
+            string conn = Conn(db);
             if (withConfig)
             {
                 File.WriteAllText(Path.Combine(TestEnv.Dir, "config.sys"), "[SQLITE.bytProject]\nUse=1\n" + conn.Replace(";", "\n").Replace("Data Source", "DataSource"));
