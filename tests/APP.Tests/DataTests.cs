@@ -13,7 +13,7 @@ using Xunit;
 
 namespace APP.Tests
 {
-    /// <summary>J15：数据层，用测试自建的临时加密库</summary>
+    /// <summary>数据层，用测试自建的临时加密库</summary>
     public class DataTests : IDisposable
     {
         private readonly string dir = Path.Combine(Path.GetTempPath(), "norlalin-data-" + Guid.NewGuid().ToString("N"));

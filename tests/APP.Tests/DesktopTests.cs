@@ -12,10 +12,10 @@ using Xunit;
 
 namespace APP.Tests
 {
-    /// <summary>桌面磁贴（J6）、皮肤（J7）、购买与聊天页（J11）</summary>
+    /// <summary>桌面磁贴、皮肤、购买与聊天页</summary>
     public class DesktopTests
     {
-        /// <summary>J6：磁贴按行布局（含本机程序磁贴的图标），悬停移动高亮，双击按打开方式打开；本机程序先经公司授权（被拒）再找程序</summary>
+        /// <summary>磁贴按行布局（含本机程序磁贴的图标），悬停移动高亮，双击按打开方式打开；本机程序先经公司授权（被拒）再找程序</summary>
         [Fact]
         public void Tiles_highlight_on_hover_and_open_by_their_open_type()
         {
@@ -172,7 +172,7 @@ namespace APP.Tests
             }
         }
 
-        /// <summary>J7：皮肤条列出 bj/ 的图片，点一张换背景并存 BJTP，下次启动用它；点调色板存 Color，立即换成该色块的颜色，下次启动也用它</summary>
+        /// <summary>皮肤条列出 bj/ 的图片，点一张换背景并存 BJTP，下次启动用它；点调色板存 Color，立即换成该色块的颜色，下次启动也用它</summary>
         [Fact]
         public void Skin_picks_save_the_background_used_at_next_start_and_the_palette_colour()
         {
@@ -223,7 +223,7 @@ namespace APP.Tests
             }
         }
 
-        /// <summary>J11：购买页与聊天页先写入 cookie（Des3 的账号与密码）再打开：聊天页带公司、账号与 temP；Mono 的 WebBrowser 不记网址，看 cookie 与 XZPath</summary>
+        /// <summary>购买页与聊天页先写入 cookie（Des3 的账号与密码）再打开：聊天页带公司、账号与 temP；Mono 的 WebBrowser 不记网址，看 cookie 与 XZPath</summary>
         [Fact]
         public void Pay_and_chat_tabs_set_cookies_and_open_their_urls()
         {

@@ -12,10 +12,10 @@ using Xunit;
 
 namespace APP.Tests
 {
-    /// <summary>J8：下载中心（UCdownload 列表、UCList 下载/安装/删除/升级、Common.UnZip）</summary>
+    /// <summary>下载中心（UCdownload 列表、UCList 下载/安装/删除/升级、Common.UnZip）</summary>
     public class DownloadTests
     {
-        /// <summary>J8：未登录时点“下载中心”只出提示；登录后列表来自门户，下载 A100 解压安装、写磁贴行，桌面双击磁贴启动它，再删除</summary>
+        /// <summary>未登录时点“下载中心”只出提示；登录后列表来自门户，下载 A100 解压安装、写磁贴行，桌面双击磁贴启动它，再删除</summary>
         [Fact]
         public void Download_center_installs_app_whose_tile_starts_it_then_deletes_it()
         {

@@ -12,7 +12,7 @@ using Xunit;
 
 namespace APP.Tests
 {
-    /// <summary>J16：更新列表、下载、解压、注册表、清理、日志、XML 设置与加密</summary>
+    /// <summary>更新列表、下载、解压、注册表、清理、日志、XML 设置与加密</summary>
     public class HelperTests : IDisposable
     {
         private readonly string dir = Path.Combine(Path.GetTempPath(), "norlalin-helper-" + Guid.NewGuid().ToString("N"));

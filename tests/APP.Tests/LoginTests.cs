@@ -11,10 +11,10 @@ using Xunit;
 
 namespace APP.Tests
 {
-    /// <summary>登录、自动登录、注销与退出（J3、J4、J5）</summary>
+    /// <summary>登录、自动登录、注销与退出</summary>
     public class LoginTests
     {
-        /// <summary>J3：启动后弹出的登录框里用门户用户登录：标题、下载列表、公告磁贴、应用树与待办都来自门户</summary>
+        /// <summary>启动后弹出的登录框里用门户用户登录：标题、下载列表、公告磁贴、应用树与待办都来自门户</summary>
         [Fact]
         public void Start_dialog_signs_in_and_loads_title_notices_tree_and_tasks()
         {
@@ -91,7 +91,7 @@ namespace APP.Tests
             Assert.Equal(ok, Common.sessionId.Length > 0);
         }
 
-        /// <summary>J4：保存了账号（locked 不是“否”）时启动直接登录，不弹登录框</summary>
+        /// <summary>保存了账号（locked 不是“否”）时启动直接登录，不弹登录框</summary>
         [Fact]
         public void Start_with_saved_account_signs_in_without_dialog()
         {
@@ -136,7 +136,7 @@ namespace APP.Tests
             }
         }
 
-        /// <summary>J5：点标题栏“注销”并答“是”：会话清空、标题回到“登录”、树与待办清空，再点标题弹出登录框；答“否”则什么都不变</summary>
+        /// <summary>点标题栏“注销”并答“是”：会话清空、标题回到“登录”、树与待办清空，再点标题弹出登录框；答“否”则什么都不变</summary>
         [Theory]
         [InlineData("Yes", true)]
         [InlineData("No", false)]
@@ -166,7 +166,7 @@ namespace APP.Tests
             }
         }
 
-        /// <summary>J5：托盘“退出”在另一个进程里登录后执行：向门户注销本会话并结束进程，门户上的会话随之消失</summary>
+        /// <summary>托盘“退出”在另一个进程里登录后执行：向门户注销本会话并结束进程，门户上的会话随之消失</summary>
         [Fact]
         public void Exit_posts_logout_and_ends_the_process()
         {

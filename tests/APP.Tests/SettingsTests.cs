@@ -25,7 +25,7 @@ namespace APP.Tests
             Common.m_lngEditDataBySQL(0, "update cost_app_style set nr='" + nr + "' where code='" + code + "'");
         }
 
-        /// <summary>J2：KjOpen=是 时以 auto 启动写入开机启动项，窗体移到左上角、加载后隐藏，双击托盘图标再显示</summary>
+        /// <summary>KjOpen=是 时以 auto 启动写入开机启动项，窗体移到左上角、加载后隐藏，双击托盘图标再显示</summary>
         [Fact]
         public void Auto_start_writes_run_entry_hides_after_loading_and_tray_double_click_shows()
         {
@@ -70,7 +70,7 @@ namespace APP.Tests
             Assert.Equal(on ? TestEnv.Dir + @"\APP.exe auto" : null, RunEntry());
         }
 
-        /// <summary>J12：托盘菜单“设置”显示当前设置，保存后下次启动按新的 KjOpen 与 taskTime 运行</summary>
+        /// <summary>托盘菜单“设置”显示当前设置，保存后下次启动按新的 KjOpen 与 taskTime 运行</summary>
         [Fact]
         public void Tray_settings_shows_current_values_and_next_start_uses_saved_ones()
         {
@@ -119,7 +119,7 @@ namespace APP.Tests
             }
         }
 
-        /// <summary>J14：未注册（Iszc 不是 1）时先显示注册页，关闭后弹出登录框</summary>
+        /// <summary>未注册（Iszc 不是 1）时先显示注册页，关闭后弹出登录框</summary>
         [Fact]
         public void Unregistered_start_shows_register_page_then_login_dialog()
         {

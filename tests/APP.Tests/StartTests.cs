@@ -8,7 +8,7 @@ namespace APP.Tests
 {
     public class StartTests
     {
-        /// <summary>J1：程序启动后桌面的背景、磁贴与导航条都来自数据库，随后弹出登录框</summary>
+        /// <summary>程序启动后桌面的背景、磁贴与导航条都来自数据库，随后弹出登录框</summary>
         [Fact]
         public void Start_shows_desktop_from_database_then_login_dialog()
         {

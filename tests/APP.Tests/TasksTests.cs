@@ -15,7 +15,7 @@ using Xunit;
 
 namespace APP.Tests
 {
-    /// <summary>待办与消息（J10）</summary>
+    /// <summary>待办与消息</summary>
     public class TasksTests
     {
         private static frmCost_Apps SignedIn(string user, string pwd)
@@ -28,7 +28,7 @@ namespace APP.Tests
             return form;
         }
 
-        /// <summary>J10：待办行点标题经单点登录跳转打开；有新消息时托盘图标闪烁，点托盘图标回到“我的待办”</summary>
+        /// <summary>待办行点标题经单点登录跳转打开；有新消息时托盘图标闪烁，点托盘图标回到“我的待办”</summary>
         [Fact]
         public void Task_row_opens_and_new_message_blinks_tray_until_clicked()
         {

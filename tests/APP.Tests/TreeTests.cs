@@ -9,10 +9,10 @@ using Xunit;
 
 namespace APP.Tests
 {
-    /// <summary>应用导航树（J9）</summary>
+    /// <summary>应用导航树</summary>
     public class TreeTests
     {
-        /// <summary>J9：分类下拉列出门户的分类，换分类重建树；点目录懒加载三层子项并展开/收起（换图标）；双击或右键“打开”叶子经单点登录用 Firefox 打开</summary>
+        /// <summary>分类下拉列出门户的分类，换分类重建树；点目录懒加载三层子项并展开/收起（换图标）；双击或右键“打开”叶子经单点登录用 Firefox 打开</summary>
         [Fact]
         public void Tree_lists_categories_loads_children_and_opens_leaves_through_sso()
         {

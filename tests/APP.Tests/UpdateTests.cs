@@ -48,7 +48,7 @@ namespace APP.Tests
             }
         }
 
-        /// <summary>J13：服务器上的版本比本地 APP.exe 新时，右下角显示升级提示，点“升级”启动 update.exe</summary>
+        /// <summary>服务器上的版本比本地 APP.exe 新时，右下角显示升级提示，点“升级”启动 update.exe</summary>
         [Fact]
         public void Newer_version_on_server_shows_FormSj_at_bottom_right_and_upgrade_starts_updater()
         {
