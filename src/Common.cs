@@ -416,7 +416,7 @@ namespace NorlaLin
                 // A NULL or empty first cell gives "", the same as no rows.
                 if (dt_blz != null && dt_blz.Rows.Count > 0 && dt_blz.Rows[0][0].ToString() != "")
                 {
-                    sqlblz = (Convert.ToString(dt_blz.Rows[0][0])).ToString();
+                    sqlblz = Convert.ToString(dt_blz.Rows[0][0]);
                 }
 
             }
@@ -779,8 +779,7 @@ namespace NorlaLin
                 string winrarPath;//电脑安装winrar的路径
                 RegistryKey winrar = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\App Paths\\WinRAR.exe");
                 //与注册表中的键值交互
-                object obj = winrar.GetValue("");
-                winrarPath = obj.ToString();
+                winrarPath = winrar.GetValue("").ToString();
                 winrar.Close();
 
                 // The registered value is the executable path, either plain or quoted and followed
@@ -958,8 +957,7 @@ namespace NorlaLin
 
 
                 Hashtable hs = Newtonsoft.Json.JsonConvert.DeserializeObject<Hashtable>(data);
-                string id = hs["msg"].ToString();
-                hs = Newtonsoft.Json.JsonConvert.DeserializeObject<Hashtable>(id);
+                hs = Newtonsoft.Json.JsonConvert.DeserializeObject<Hashtable>(hs["msg"].ToString());
                 if (hs.ContainsKey("id"))
                 {
                     userUid = hs["id"].ToString();
@@ -1102,8 +1100,7 @@ namespace NorlaLin
             string Path = "";
             try
             {
-                string ul = url;
-                ul = Des3.EncodeECB(ul);
+                string ul = Des3.EncodeECB(url);
                 // The encrypted target can contain '+', which a query string would read as a
                 // space, so it is replaced with '_'.
                 ul = ul.Replace("+", "_");

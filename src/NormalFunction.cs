@@ -51,7 +51,7 @@ namespace NorlaLin
         {
             System.Data.DataTable m_tableTemp = null;
             string strSQL = "select b1,nr from cost_tj_gcxx where xmid = '" + m_strSqlText(strXmid) + "' and gcid = '" + m_strSqlText(strGcid) + "'";
-            Common.m_lngGetDataBySQL(System.Convert.ToByte(bytDB), strSQL, out m_tableTemp);
+            Common.m_lngGetDataBySQL(bytDB, strSQL, out m_tableTemp);
             if (m_tableTemp != null && m_tableTemp.Rows.Count > 0)
             {
                 foreach (System.Data.DataRow m_row in m_tableTemp.Rows)

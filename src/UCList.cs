@@ -527,7 +527,7 @@ namespace NorlaLin
                 long totalDownloadByte = 0;
                 byte[] by = new byte[1024];
                 int osize = -1;
-                while ((osize = st.Read(by, 0, (int)by.Length)) > 0)
+                while ((osize = st.Read(by, 0, by.Length)) > 0)
                 {
                     Common.isDown = false;
                     totalDownloadByte = osize + totalDownloadByte;

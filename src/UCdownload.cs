@@ -381,9 +381,7 @@ namespace NorlaLin
                                        // Takes the extension from the last dot of dpath, dot
                                        // included, so "setup/tool.exe" gives ".exe". A path
                                        // without a dot makes Substring throw.
-                                       string exename= filepath.Substring(filepath.LastIndexOf('.'), filepath.Length - filepath.LastIndexOf('.'));
-                                    
-                                    lst.fileType = exename;
+                                    lst.fileType = filepath.Substring(filepath.LastIndexOf('.'), filepath.Length - filepath.LastIndexOf('.'));
                                     }
                                 }
                                 // Contains is case-sensitive, so "type" does not match the

@@ -357,12 +357,10 @@ namespace NorlaLin
                                     System.IO.File.Delete(s);
                                 }
                             }
-                            DateTime dtStr = DateTime.Now;
-                            string eds = dtStr.AddHours(.2).ToString("r");
+                            string eds = DateTime.Now.AddHours(.2).ToString("r");
                             if (!InternetSetCookie(url, "userId", MD5JJm.Des3.EncodeECB(Common.name).Replace("=", "_") + ";expires=" + eds))
                             {
-                                int ERROR = GetLastError();
-                                MessageBox.Show(ERROR.ToString());
+                                MessageBox.Show(GetLastError().ToString());
                             }
                             if (!InternetSetCookie(url, "pwd", MD5JJm.Des3.EncodeECB(Common.pwd).Replace("=", "_") + ";expires=" + eds))
                             {
@@ -475,8 +473,7 @@ namespace NorlaLin
                                                 string eds = DateTime.Now.AddHours(.2).ToString("r");
                                                 if (!InternetSetCookie(url, "userId", MD5JJm.Des3.EncodeECB(Common.name).Replace("=", "_") + ";expires=" + eds))
                                                 {
-                                                    int ERROR = GetLastError();
-                                                    MessageBox.Show(ERROR.ToString());
+                                                    MessageBox.Show(GetLastError().ToString());
                                                 }
                                                 if (!InternetSetCookie(url, "pwd", MD5JJm.Des3.EncodeECB(Common.pwd).Replace("=", "_") + ";expires=" + eds))
                                                 {
@@ -511,8 +508,7 @@ namespace NorlaLin
                             case "ICON":
                                 try
                                 {
-                                    string path = Application.StartupPath + nr;
-                                    Icon ico = new Icon(path);
+                                    Icon ico = new Icon(Application.StartupPath + nr);
                                     this.Icon = ico;
                                     notifyIcon1.Icon = ico;
                                 }
@@ -1009,8 +1005,7 @@ namespace NorlaLin
                     }
                     if (dt.Rows[i]["type"].ToString() == "0")
                     {
-                        string lld = Application.StartupPath + "/ico/" + dt.Rows[i]["ico"].ToString();
-                        pic.Image = Image.FromFile(lld);
+                        pic.Image = Image.FromFile(Application.StartupPath + "/ico/" + dt.Rows[i]["ico"].ToString());
                         continue;
                     }
                     //判断ico文件是否存在
@@ -1382,13 +1377,13 @@ namespace NorlaLin
 
                 long totalDownloadedByte = 0;
                 byte[] by = new byte[1024];
-                int osize = st.Read(by, 0, (int)by.Length);
+                int osize = st.Read(by, 0, by.Length);
                 while (osize > 0)
                 {
                     totalDownloadedByte = osize + totalDownloadedByte;
                     Application.DoEvents();
                     so.Write(by, 0, osize);
-                    osize = st.Read(by, 0, (int)by.Length);
+                    osize = st.Read(by, 0, by.Length);
 
                 }
                 Flag = true;

@@ -18,9 +18,7 @@ namespace NorlaLin.DataProcess
                 // The database path is absolute and fixed, so the file must exist at this location
                 // on the running machine.
                 dbRealtime.m_strDBPath = "D:\\norlalin\\norlalin\\Wizard.db";
-                string strSQL = string.Empty;
-                strSQL = sql;
-                lngResult = dbRealtime.lngGetDataTableWithoutParameters(strSQL, ref dtResult);
+                lngResult = dbRealtime.lngGetDataTableWithoutParameters(sql, ref dtResult);
             }
             catch (System.Exception ex)
             {

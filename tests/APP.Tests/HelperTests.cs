@@ -66,8 +66,7 @@ namespace APP.Tests
             sysXML.Create();
             sysXML.ScriptURLPrim = "";
             sysXML.Read();
-            WebClient wc = null;
-            Assert.True(GetUpdateList(wc, sysXML.ScriptURLPrim + "/LiveUpdate.xml"));
+            Assert.True(GetUpdateList(null, sysXML.ScriptURLPrim + "/LiveUpdate.xml"));
             sysXML.ReadUpXML("LiveUpdate.xml");
             UpdateList f = Assert.Single(sysXML.AppUdateList);
             Assert.Equal(new[] { "APP.exe", "1.0.1.0", "APP.exe" }, new[] { f.Name, f.Version, sysXML.RunFile });

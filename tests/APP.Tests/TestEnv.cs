@@ -227,12 +227,12 @@ namespace APP.Tests
             {
                 Call(c, "OnMouseDown", e);
                 Call(c, "OnMouseUp", e);
-                Call(c, "OnClick", (EventArgs)e);
+                Call(c, "OnClick", e);
                 Call(c, "OnMouseClick", e);
             }
             if (clicks == 2)
             {
-                Call(c, "OnDoubleClick", (EventArgs)e);
+                Call(c, "OnDoubleClick", e);
                 Call(c, "OnMouseDoubleClick", e);
             }
             Pump(50);
