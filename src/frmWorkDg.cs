@@ -184,7 +184,7 @@ namespace NorlaLin
                 string url1 = "";
                 for (int i = 0; i < list.Count; i++)
                 {
-                    // Fields missing from a record stay empty instead of keeping the previous record's values.
+                    // Fields missing from a record stay empty.
                     NAME_ = START_USER_NAME_ = CREATE_TIME_ = url1 = "";
                     if (list[i].ContainsKey("NAME_"))
                     {

@@ -177,7 +177,7 @@ namespace NorlaLin.DataProcess
                 _objDBAccess = null;
             }
             // After an exception this returns whatever lngResult held, which is 0 if the failure
-            // came before line 266 finished.
+            // came before lngExecuteParameterSQL returned.
             return lngResult; 
         }
     }
