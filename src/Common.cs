@@ -432,7 +432,7 @@ namespace NorlaLin
         /// </summary>
         public static string m_strNewID(string strColumnId, string strTableName, byte bytDB)
         {
-            string ssric_jhid = "";
+            string strNewID = "";
             DataTable dt_max = null;
             try
             {
@@ -443,11 +443,11 @@ namespace NorlaLin
                 m_lngGetDataBySQL(bytDB, strSQL, out dt_max);
                 if (dt_max != null && dt_max.Rows.Count > 0 && dt_max.Rows[0][0].ToString() != "")
                 {
-                    ssric_jhid = (Convert.ToInt32(dt_max.Rows[0][0]) + 1).ToString();
+                    strNewID = (Convert.ToInt32(dt_max.Rows[0][0]) + 1).ToString();
                 }
                 else
                 {
-                    ssric_jhid = "1";
+                    strNewID = "1";
                 }
             }
             catch (Exception ex)
@@ -455,14 +455,14 @@ namespace NorlaLin
                 LogText lgt = new LogText();
                 lgt.LogError(ex);
             }
-            return ssric_jhid;
+            return strNewID;
         }
         /// <summary>
         /// 创建新ID
         /// </summary>
         public static string m_strNewID(string strColumnId, string strTableName, byte bytDB, string czsrt)
         {
-            string ssric_jhid = "";
+            string strNewID = "";
             DataTable dt_max = null;
             try
             {
@@ -472,11 +472,11 @@ namespace NorlaLin
                 m_lngGetDataBySQL(bytDB, strSQL, out dt_max);
                 if (dt_max != null && dt_max.Rows.Count > 0 && dt_max.Rows[0][0].ToString() != "")
                 {
-                    ssric_jhid = (Convert.ToInt32(dt_max.Rows[0][0]) + 1).ToString();
+                    strNewID = (Convert.ToInt32(dt_max.Rows[0][0]) + 1).ToString();
                 }
                 else
                 {
-                    ssric_jhid = "1";
+                    strNewID = "1";
                 }
             }
             catch (Exception ex)
@@ -484,7 +484,7 @@ namespace NorlaLin
                 LogText lgt = new LogText();
                 lgt.LogError(ex);
             }
-            return ssric_jhid;
+            return strNewID;
         }
 
 
@@ -990,19 +990,19 @@ namespace NorlaLin
                     // The title joins parts with three spaces. Example: userName "A", companyName
                     // "B", subCompanyName "C" gives "A   B   C". The sub-company and department
                     // are added only when they differ from the company name.
-                    strTile = hs["userName"].ToString();
+                    strTitle = hs["userName"].ToString();
                 }
                 if (hs.ContainsKey("companyName"))
                 {
-                    strTile = strTile + "   " + hs["companyName"].ToString();
+                    strTitle = strTitle + "   " + hs["companyName"].ToString();
                 }
                 if (hs.ContainsKey("companyName") && hs.ContainsKey("subCompanyName")&&  hs["subCompanyName"].ToString() != hs["companyName"].ToString())
                 {
-                    strTile = strTile + "   " + hs["subCompanyName"].ToString();
+                    strTitle = strTitle + "   " + hs["subCompanyName"].ToString();
                 }
                 if (hs.ContainsKey("departName") && hs.ContainsKey("companyName") && hs["companyName"].ToString() != hs["departName"].ToString())
                 {
-                    strTile = strTile + "   " + hs["departName"].ToString();
+                    strTitle = strTitle + "   " + hs["departName"].ToString();
                 }
                 if (hs.ContainsKey("data"))
                 {
@@ -1079,7 +1079,7 @@ namespace NorlaLin
 
         public static string sessionId = "";
 
-        public static string strTile = "";
+        public static string strTitle = "";
 
         public static bool isDown = true;
 

@@ -15,5 +15,5 @@ namespace NorlaLin
     public delegate void LoadData();
     public delegate void Start();
     public delegate void ReturnsShow(String str);
-    public delegate void ReturnsTitle(String strArr, string lockid);
+    public delegate void ReturnsTitle(String strTitle, string lockid);
 }

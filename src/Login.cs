@@ -191,7 +191,7 @@ namespace NorlaLin
             // LoginLoad only sets the name and title when the portal sends them, so the values of an
             // earlier account (or of a failed auto login) are cleared first.
             Common.name = "";
-            Common.strTile = "";
+            Common.strTitle = "";
             bool blnOK = Common.LoginLoad(Common.domain + "/loginAction!login.action?userId=" + Uri.EscapeDataString(user)
                 + "&pwd=" + Uri.EscapeDataString(pwd) + "&loginType=1");
             Cursor = Cursors.Default;
@@ -213,7 +213,7 @@ namespace NorlaLin
             // The desktop's title handler checks Common.islogin, so it is set before the events.
             if (ReturnTitle != null)
             {
-                ReturnTitle("欢迎您：" + (Common.strTile != "" ? Common.strTile : user), user);
+                ReturnTitle("欢迎您：" + (Common.strTitle != "" ? Common.strTitle : user), user);
             }
             if (start != null)
             {

@@ -13,11 +13,11 @@ namespace NorlaLin
         {
             // 程序检测到有没呢的东西auto ，就自己进去做事情
 
-            string[] mycmdstring = Environment.GetCommandLineArgs();
+            string[] cmdArgs = Environment.GetCommandLineArgs();
 
             // Only an argument "auto" after the program's own path (the Run entry's "APP.exe auto")
             // switches on unattended mode.
-            if(mycmdstring.Skip(1).Contains("auto"))
+            if(cmdArgs.Skip(1).Contains("auto"))
             {
                 Common.isAuto = 1;
             }

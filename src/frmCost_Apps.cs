@@ -64,7 +64,7 @@ namespace NorlaLin
         private bool islock = true;
         private bool islock0 = true;
         private int _W = 64;
-        private int _Y = 64;
+        private int _H = 64;
         private int _currentIndex = 10;
         private FormSj push = new FormSj();
         public System.Collections.Generic.List<MoveForm> ListMoveForms = new System.Collections.Generic.List<MoveForm>();
@@ -116,7 +116,7 @@ namespace NorlaLin
         private bool blxx;
         private int row;
         private int row1;
-        private int cout;
+        private int cboIndex;
 
         public int TopPointY
         {
@@ -503,7 +503,7 @@ namespace NorlaLin
                                 _W = Convert.ToInt32(nr);
                                 break;
                             case "CellHeight":
-                                _Y = Convert.ToInt32(nr);
+                                _H = Convert.ToInt32(nr);
                                 break;
                             case "ICON":
                                 try
@@ -613,12 +613,12 @@ namespace NorlaLin
                         Common.name = dt.Rows[0]["nr"].ToString();
                         Common.pwd = dt.Rows[1]["nr"].ToString();
                         string pwd = dt.Rows[1]["nr"].ToString();
-                        bool snn = Common.LoginLoad(Common.domain + "/loginAction!login.action?userId=" + Uri.EscapeDataString(name) + "&pwd=" + Uri.EscapeDataString(pwd) + "&loginType=1");
-                        if (snn)
+                        bool loggedIn = Common.LoginLoad(Common.domain + "/loginAction!login.action?userId=" + Uri.EscapeDataString(name) + "&pwd=" + Uri.EscapeDataString(pwd) + "&loginType=1");
+                        if (loggedIn)
                         {
-                            if (Common.strTile != "")
+                            if (Common.strTitle != "")
                             {
-                                TitleData("欢迎您：" + Common.strTile, name);
+                                TitleData("欢迎您：" + Common.strTitle, name);
                             }
                             else
                             {
@@ -828,9 +828,9 @@ namespace NorlaLin
                     }
                     for (int i = 0; i < 1; i++)
                     {//第一层
-                        if (lb[cout].ContainsKey("children"))
+                        if (lb[cboIndex].ContainsKey("children"))
                         {
-                            JArray jb = (JArray)JsonConvert.DeserializeObject(lb[cout]["children"].ToString());
+                            JArray jb = (JArray)JsonConvert.DeserializeObject(lb[cboIndex]["children"].ToString());
                             for (int o = 0; o < jb.Count; o++)//第二层
                             {
                                 JObject jo = (JObject)JsonConvert.DeserializeObject(jb[o].ToString());
@@ -957,11 +957,11 @@ namespace NorlaLin
                     PictureBox panel = new PictureBox();
                     PictureBox pic = new PictureBox();
                     Label lbltile = new Label();
-                    panel.Size = new Size(_W + 49, 42 + _Y);
-                    pic.Size = new Size(_W, _Y); 
+                    panel.Size = new Size(_W + 49, 42 + _H);
+                    pic.Size = new Size(_W, _H); 
                     lbltile.Size = new Size(48 + _W - 3, 37);
                     pic.Location = new Point(25, 0);
-                    lbltile.Location = new Point(3, (42 + _Y) / 2 + _Y / 2 - _palY - 2);
+                    lbltile.Location = new Point(3, (42 + _H) / 2 + _H / 2 - _palY - 2);
                     panel.BackColor = Color.Transparent;
                     pic.BackColor = Color.Transparent;
                     panel.BackColor = Color.Transparent;
@@ -981,7 +981,7 @@ namespace NorlaLin
                     if (iu > ls.Width - width - (42 + _W))
                     {
                         iu = 5;
-                        i1 = i1 + 19 + 42 + _Y;
+                        i1 = i1 + 19 + 42 + _H;
                     }
                     lbltile.Text = dt.Rows[i]["mc"].ToString();
                     lbltile.AutoSize = false;
@@ -1011,12 +1011,12 @@ namespace NorlaLin
                     //判断ico文件是否存在
                     if (File.Exists(Application.StartupPath + dt.Rows[i]["ico"].ToString()))
                     {
-                        int user = dt.Rows[i]["ico"].ToString().LastIndexOf('/');
-                        int user1 = dt.Rows[i]["ico"].ToString().LastIndexOf('.');
-                        string jc = dt.Rows[i]["ico"].ToString().Substring(user + 1, user1 - user - 1);
+                        int slash = dt.Rows[i]["ico"].ToString().LastIndexOf('/');
+                        int dot = dt.Rows[i]["ico"].ToString().LastIndexOf('.');
+                        string jc = dt.Rows[i]["ico"].ToString().Substring(slash + 1, dot - slash - 1);
                         string gp = dt.Rows[i]["ico"].ToString().Replace(jc, dt.Rows[i]["mc"].ToString());
-                        user = gp.LastIndexOf('/');
-                        string jl = gp.Substring(user, gp.Length - user);
+                        slash = gp.LastIndexOf('/');
+                        string jl = gp.Substring(slash, gp.Length - slash);
                         jl = Application.StartupPath + "\\temp" + jl;
                         File.Copy(Application.StartupPath + dt.Rows[i]["ico"].ToString(), jl, true);
                         pic.Image = Image.FromFile(Application.StartupPath + dt.Rows[i]["ico"].ToString());
@@ -1398,7 +1398,7 @@ namespace NorlaLin
         }
         #endregion
 
-        int i = 0;
+        int blinkStep = 0;
         //图标切换
         private Icon ico1;
         private Icon ico2;
@@ -1536,21 +1536,21 @@ namespace NorlaLin
         }
         private void cms_Click(object sender, System.EventArgs e)
         {
-            PictureBox tsmi = (PictureBox)sender;
-            pictureBox1.Image = Image.FromFile(tsmi.Tag.ToString());
+            PictureBox thumb = (PictureBox)sender;
+            pictureBox1.Image = Image.FromFile(thumb.Tag.ToString());
             pictureBox1.SizeMode = PictureBoxSizeMode.StretchImage;
-            Common.pixelImage = Image.FromFile(tsmi.Tag.ToString());
-            Bitmap bm = new Bitmap(tsmi.Tag.ToString());
+            Common.pixelImage = Image.FromFile(thumb.Tag.ToString());
+            Bitmap bm = new Bitmap(thumb.Tag.ToString());
             Color cl = bm.GetPixel(100, 100);
             bm.Dispose();
             SkinColor(cl);
             if (bltagys)
             {//如果下载窗体运行，修改对于参数
-                ucd.panel1.Image = Image.FromFile(tsmi.Tag.ToString());
+                ucd.panel1.Image = Image.FromFile(thumb.Tag.ToString());
                 ucd.panel1.SizeMode = PictureBoxSizeMode.StretchImage;
                 ucd.c1DockingTab1.BackColor = cl;
             }
-            Common.m_lngEditDataBySQL(0, "update cost_app_style set nr='" + tsmi.Text.Replace("'", "''") + "' where code='BJTP'");
+            Common.m_lngEditDataBySQL(0, "update cost_app_style set nr='" + thumb.Text.Replace("'", "''") + "' where code='BJTP'");
             if (panel1.Visible)
             {
                 panel1.Visible = false;
@@ -1886,14 +1886,14 @@ namespace NorlaLin
 
         private void timer3_Tick(object sender, System.EventArgs e)
         {
-            if (i < 1)
+            if (blinkStep < 1)
             {
                 notifyIcon1.Icon = ico2;
-                i++;
+                blinkStep++;
                 return;
             }
             notifyIcon1.Icon = ico1;
-            i = 0;
+            blinkStep = 0;
         }
         private void notifyIcon1_MouseClick(object sender, System.Windows.Forms.MouseEventArgs e)
         {
@@ -1946,9 +1946,9 @@ namespace NorlaLin
                 webBrowser3.ScriptErrorsSuppressed = true;
                 webBrowser3.ScrollBarsEnabled = false;
                 this.DoubleBuffered = true; 
-                string xy = "";
-                Common.m_lngGetStringBySQL(0, "select nr from cost_app_style where code in('KjOpen')", out xy);
-                if (xy == "是")
+                string kjOpen = "";
+                Common.m_lngGetStringBySQL(0, "select nr from cost_app_style where code in('KjOpen')", out kjOpen);
+                if (kjOpen == "是")
                 {
                     Common.SetAutoRun("", true);
                 }
@@ -2303,8 +2303,8 @@ namespace NorlaLin
                         string[] al = (c1FlexGrid1.Rows[c1FlexGrid1.Row].Node.Key).ToString().Split('|');
                         if (al.Length > 2)
                         {
-                            string beignUrl = Common.domain + "/extend/userWAction!childTree.action?userId=" + Common.name + "&node=" + al[0] + "&belongUid=" + al[1];
-                            string webSources = WebServiceHelper.GetHtmlinfo(beignUrl);
+                            string childTreeUrl = Common.domain + "/extend/userWAction!childTree.action?userId=" + Common.name + "&node=" + al[0] + "&belongUid=" + al[1];
+                            string webSources = WebServiceHelper.GetHtmlinfo(childTreeUrl);
                             List<Hashtable> lbs = JsonConvert.DeserializeObject<List<Hashtable>>(webSources);
                             c1FlexGrid1.Rows[c1FlexGrid1.Row].Node.Key = "";
                             c1FlexGrid1.Rows.Remove(c1FlexGrid1.Row + 1);
@@ -2429,9 +2429,9 @@ namespace NorlaLin
         {
             for (int i = 0; i < arcount.Length; i++)
             {
-                if (arcount[i] != null && arcount[i].ToString() == c1Combo1.Text.ToString() && cout != i && cboname != c1Combo1.Text)
+                if (arcount[i] != null && arcount[i].ToString() == c1Combo1.Text.ToString() && cboIndex != i && cboname != c1Combo1.Text)
                 {
-                    cout = i;
+                    cboIndex = i;
                     cboname1 = c1Combo1.Text;
                     RiDh(true);
                     cboname = c1Combo1.Text;

@@ -85,7 +85,7 @@ namespace APP.Tests
             Common.userUid = "";
             Common.m_intDay = 15;
             Assert.Equal(ok, Common.LoginLoad(Common.domain + "/loginAction!login.action?userId=" + user + "&pwd=" + pwd + "&loginType=1"));
-            Assert.Equal(title, Common.strTile);
+            Assert.Equal(title, Common.strTitle);
             Assert.Equal(uid, Common.userUid);
             Assert.Equal(days, Common.m_intDay);
             Assert.Equal(ok, Common.sessionId.Length > 0);

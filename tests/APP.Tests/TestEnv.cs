@@ -73,7 +73,7 @@ namespace APP.Tests
             {
                 Common.m_lngEditDataBySQL(0, "update cost_app_style set nr=replace(nr,'127.0.0.1:18080','127.0.0.1:" + Port + "'), bz=replace(bz,'127.0.0.1:18080','127.0.0.1:" + Port + "')");
             }
-            Common.name = Common.pwd = Common.dowData = Common.dowUrl = Common.sessionId = Common.strTile = Common.temP = "";
+            Common.name = Common.pwd = Common.dowData = Common.dowUrl = Common.sessionId = Common.strTitle = Common.temP = "";
             Common.islogin = false;
             Common.isload = false;
             Common.isAuto = 0;
