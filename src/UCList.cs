@@ -492,14 +492,14 @@ namespace NorlaLin
         #endregion
         #region //下载文件
 
-        public bool DownloadFile(string URL, string filename, ProgressBar prog, Label label1)
+        public bool DownloadFile(string URL, string filename, ProgressBar prog, Label lbljd)
         {
             bool flag = false;
             float percent = 0;
             HttpWebResponse Myrp = null;
             Stream so = null;
             prog.Visible = true;
-            label1.Visible = true;
+            lbljd.Visible = true;
             try
             {
                 HttpWebRequest Myrq =(HttpWebRequest)HttpWebRequest.Create(URL); 
@@ -523,7 +523,7 @@ namespace NorlaLin
                 {
                     prog.Maximum = (int)Math.Min(Math.Max(Myrp.ContentLength, 0), int.MaxValue);
                 }
-                long totalDownloadedByte = Myrp.ContentLength;
+                long totalByte = Myrp.ContentLength;
                 long totalDownloadByte = 0;
                 byte[] by = new byte[1024];
                 int osize = -1;
@@ -533,8 +533,8 @@ namespace NorlaLin
                     totalDownloadByte = osize + totalDownloadByte;
                     so.Write(by, 0, osize);
                     prog.Value = (int)Math.Min(totalDownloadByte, prog.Maximum);
-                    percent = totalDownloadedByte > 0 ? (float)totalDownloadByte / (float)totalDownloadedByte * 100 : 0;
-                    label1.Text = (Convert.ToInt32(percent)).ToString() + "%";
+                    percent = totalByte > 0 ? (float)totalDownloadByte / (float)totalByte * 100 : 0;
+                    lbljd.Text = (Convert.ToInt32(percent)).ToString() + "%";
                     System.Windows.Forms.Application.DoEvents();
                 }
                 Common.isDown = true;

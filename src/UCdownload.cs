@@ -158,7 +158,7 @@ namespace NorlaLin
                     allpl = new Panel[n];
                     allpic = new PictureBox[n];
                    
-                    string oldtype = "jjjj";
+                    string oldappid = "jjjj";
                     bool clsBool = true;
                     
                     int m = 0;
@@ -467,7 +467,7 @@ namespace NorlaLin
                     {
                         //图标绑定tag用‘｜’隔开
                         string[] l = allpic[i].Tag.ToString().Split('|');//下标、分类类型、环境ID
-                        if (l[2].ToString().Contains(oldtype))
+                        if (l[2].ToString().Contains(oldappid))
                         {
                             if (clsBool)
                             {
@@ -490,7 +490,7 @@ namespace NorlaLin
                         {
                             clsBool = true;
                         }
-                        oldtype = l[2].ToString();
+                        oldappid = l[2].ToString();
                     }
                     panel.Dock = DockStyle.Fill;
                     panel.AutoScroll = true;

@@ -170,7 +170,7 @@ namespace NorlaLin.DBHelper
             // SQL Server flag second, so if both are 1 the engine is SQL Server. A flag that is
             // not 1 never clears an earlier choice. With selector none and both flags 0, the
             // static bytDatabase_Selector is returned.
-            byte bytRustDataBase_Selector = bytDatabase_Selector;
+            byte bytResultDataBase_Selector = bytDatabase_Selector;
             // A bytDatabase value outside 0..2 matches no case and leaves the selector as it was.
             switch (bytDatabase)
             {
@@ -301,9 +301,9 @@ namespace NorlaLin.DBHelper
             // none (255) means no choice was made, so the static fallback is returned instead.
             if (m_bytDatabase_Selector != (byte)enumDatabase_Selector.none)
             {
-                bytRustDataBase_Selector = m_bytDatabase_Selector;
+                bytResultDataBase_Selector = m_bytDatabase_Selector;
             }
-            return bytRustDataBase_Selector;
+            return bytResultDataBase_Selector;
         }
         #endregion
 
@@ -323,9 +323,9 @@ namespace NorlaLin.DBHelper
             }
 
             //优化后
-            byte bytDatabase_Counter = m_bytCurrentDatabase_Selector();
+            byte bytDBType = m_bytCurrentDatabase_Selector();
             // Oracle, ODBC, DB2 and any unknown selector leave connDesc null.
-            switch (bytDatabase_Counter)
+            switch (bytDBType)
             {
                 case (byte)enumDatabase_Selector.bytSqlite:
                     {
@@ -348,10 +348,10 @@ namespace NorlaLin.DBHelper
                                     }
                                     else
                                     {
-                                        string strDataSourcel = CommonFunction.s_strReadSecurityString("", "bytConfig", "DataSource", enmSecurityStringType.SQLITE);
-                                        string strVersionl = CommonFunction.s_strReadSecurityString("", "bytConfig", "Version", enmSecurityStringType.SQLITE);
-                                        string strPasswordl = CommonFunction.s_strReadSecurityString("", "bytConfig", "Password", enmSecurityStringType.SQLITE);
-                                        connDesc = "Data Source=" + strDataSourcel + ";Version=" + strVersionl + ";Password=" + strPasswordl + ";";
+                                        string strDataSource1 = CommonFunction.s_strReadSecurityString("", "bytConfig", "DataSource", enmSecurityStringType.SQLITE);
+                                        string strVersion1 = CommonFunction.s_strReadSecurityString("", "bytConfig", "Version", enmSecurityStringType.SQLITE);
+                                        string strPassword1 = CommonFunction.s_strReadSecurityString("", "bytConfig", "Password", enmSecurityStringType.SQLITE);
+                                        connDesc = "Data Source=" + strDataSource1 + ";Version=" + strVersion1 + ";Password=" + strPassword1 + ";";
                                         strbytSqlite1 = connDesc;
                                     }
 
@@ -504,10 +504,10 @@ namespace NorlaLin.DBHelper
             try
             {
                 //优化后
-                byte bytDatabase_Counter = m_bytCurrentDatabase_Selector();
+                byte bytDBType = m_bytCurrentDatabase_Selector();
                 // Any selector other than SQLite or SQL Server falls through to a SQLite helper
                 // below.
-                switch (bytDatabase_Counter)
+                switch (bytDBType)
                 {
                     case (byte)enumDatabase_Selector.bytSqlite:
                         return new SqLiteDBHelper();

@@ -62,9 +62,9 @@ namespace Paway.Windows.Forms
             if (_mouseState == EMouseState.Move) //鼠标在按钮上
             {
                 Color buttonColor = _renderer.ColorTable.ButtonSelectedHighlight;
-                using (Brush pen = new SolidBrush(buttonColor))
+                using (Brush brush = new SolidBrush(buttonColor))
                 {
-                    g.FillRectangle(pen, _bounds); //绘制背景色
+                    g.FillRectangle(brush, _bounds); //绘制背景色
                     //绘制边线
                     Rectangle rect = _bounds;
                     // DrawRectangle covers Width + 1 by Height + 1 pixels, so one pixel is taken
