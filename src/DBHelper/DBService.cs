@@ -34,7 +34,7 @@ namespace NorlaLin.DBHelper
         /// Because the field is static, the check runs once per process.
         /// </summary>
         private static int s_intIsCheckedCfg = -1;
-        private static byte s_bytDatabase_Selector = 0;
+        private static byte s_bytDatabase_Selector = (byte)enumDatabase_Selector.bytSqlite;
         /// <summary>
         /// This is the fallback that m_bytCurrentDatabase_Selector returns while the instance
         /// selector is none (255).
@@ -97,7 +97,7 @@ namespace NorlaLin.DBHelper
         /// <summary>
         /// This is the database kind from enumDatabase; it starts as 1 (project).
         /// </summary>
-        private byte bytDatabase = 1;
+        private byte bytDatabase = (byte)enumDatabase.bytProject;
         //sqlite用
         //这样设定与数据库的连接
         #region "//sqlite的一些信息设定"
@@ -106,7 +106,7 @@ namespace NorlaLin.DBHelper
         //common
         private string m_strDSN = string.Empty;
         //是否需重新读取配置文件,并调整实例化数据库服务类
-        private byte m_bytDatabase_Selector = 255;
+        private byte m_bytDatabase_Selector = (byte)enumDatabase_Selector.none;
 
 
         //以下对于sqlite/sqlserver/以及Access-->保存数据库连接字符串
@@ -130,7 +130,7 @@ namespace NorlaLin.DBHelper
                     ";Synchronous=OFF;" +
                     //加大缓存
                     "Cache Size = 20000;";
-                m_bytDatabase_Selector = 0;
+                m_bytDatabase_Selector = (byte)enumDatabase_Selector.bytSqlite;
                 ds = new SqLiteDBHelper();
             }
         }
@@ -1059,13 +1059,13 @@ namespace NorlaLin.DBHelper
                 // The SQL dialect follows this instance's selector. For any value other than 0 or 1
                 // strSQL stays empty, so the query call returns -1 and the local clock is kept.
                 byte bytDBType = m_bytCurrentDatabase_Selector();
-                if (bytDBType == 0)
+                if (bytDBType == (byte)enumDatabase_Selector.bytSqlite)
                 {
                     // 'localtime' makes SQLite return local time, matching getdate() on SQL
                     // Server.
                     strSQL = "select datetime('now','localtime') sysdate";
                 }
-                else if (bytDBType == 1)
+                else if (bytDBType == (byte)enumDatabase_Selector.bytSQL_Server)
                 {
                     strSQL = "select getdate() sysdate";
                 }
