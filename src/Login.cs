@@ -155,14 +155,14 @@ namespace NorlaLin
         {
             // Without a database slot Common's helpers pop a message box, so the saved values are
             // only read when the desktop has set the path.
-            if (string.IsNullOrEmpty(Common.strDBPath[0]))
+            if (string.IsNullOrEmpty(Common.strDBPath[Common.bytMainFormDBIndex]))
             {
                 return;
             }
             string strUser = "";
             string strLocked = "";
-            Common.m_lngGetStringBySQL(0, "select nr from cost_app_style where code='USER'", out strUser);
-            Common.m_lngGetStringBySQL(0, "select nr from cost_app_style where code='locked'", out strLocked);
+            Common.m_lngGetStringBySQL(Common.bytMainFormDBIndex, "select nr from cost_app_style where code='USER'", out strUser);
+            Common.m_lngGetStringBySQL(Common.bytMainFormDBIndex, "select nr from cost_app_style where code='locked'", out strLocked);
             txtUser.Text = strUser;
             chkAuto.Checked = strUser != "" && strLocked != "" && strLocked != "否";
             if (strUser != "")
@@ -231,7 +231,7 @@ namespace NorlaLin
         /// </summary>
         private void SaveAutoLogin(string user, string pwd)
         {
-            if (string.IsNullOrEmpty(Common.strDBPath[0]))
+            if (string.IsNullOrEmpty(Common.strDBPath[Common.bytMainFormDBIndex]))
             {
                 return;
             }

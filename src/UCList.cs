@@ -205,7 +205,7 @@ namespace NorlaLin
                     if (result == DialogResult.Yes)
                     {
                         button1.Text = "下载";
-                        Common.m_lngEditDataBySQL(0, "delete from cost_app_set where appid='" + SqlText(this.Tag.ToString()) + "'");
+                        Common.m_lngEditDataBySQL(Common.bytMainFormDBIndex, "delete from cost_app_set where appid='" + SqlText(this.Tag.ToString()) + "'");
                         Common.isys = true;
                     }
                     return;
@@ -232,7 +232,7 @@ namespace NorlaLin
                         {
 
                             string strsql1 = "insert into cost_app_set (appid,mc,ico,path,sgexe,type,sortid,ver,pass,isweb,harddiskid) values('" + SqlText(this.Tag) + "','" + SqlText(label1.Text) + "','','','','5','0','" + SqlText(ver) + "','0','1','')";
-                            if (Common.m_lngEditDataBySQL(0, strsql1) > 0)
+                            if (Common.m_lngEditDataBySQL(Common.bytMainFormDBIndex, strsql1) > 0)
                             {
                                 button1.ForeColor = Color.Black;
                                 button1.Text = "删除";
@@ -257,7 +257,7 @@ namespace NorlaLin
                         return;
                     }
                     DataTable dt = new DataTable();
-                    Common.m_lngGetDataBySQL(0, "select mc from cost_app_set where appid='" + SqlText(this.Tag) + "' and harddiskid = '" + SqlText(Common.m_strHDid) + "'", out dt);
+                    Common.m_lngGetDataBySQL(Common.bytMainFormDBIndex, "select mc from cost_app_set where appid='" + SqlText(this.Tag) + "' and harddiskid = '" + SqlText(Common.m_strHDid) + "'", out dt);
                     if (dt.Rows.Count == 0)//表中没有数据就表明是新增
                     {
                         Common.isload = false;
@@ -324,14 +324,14 @@ namespace NorlaLin
                                 RecursionShow(MyFileDirectory, dowexe, dowico);
                             }
                             string sortid = "0";
-                            Common.m_lngGetStringBySQL(0, "select max(sortid) from cost_app_set", out sortid);
+                            Common.m_lngGetStringBySQL(Common.bytMainFormDBIndex, "select max(sortid) from cost_app_set", out sortid);
                             if (sortid == "")
                             {
                                 sortid = "0";
                             }
-                            Common.m_lngEditDataBySQL(0, "delete from cost_app_set where appid='" + SqlText(this.Tag.ToString()) + "'");
+                            Common.m_lngEditDataBySQL(Common.bytMainFormDBIndex, "delete from cost_app_set where appid='" + SqlText(this.Tag.ToString()) + "'");
                             string strsql = "insert into cost_app_set (appid,mc,ico,path,sgexe,type,sortid,ver,pass,isweb,harddiskid) values('" + SqlText(this.Tag) + "','" + SqlText(label1.Text) + "','" + SqlText(pathico.Replace(Application.StartupPath, "")) + "','" + SqlText(opentype == "1" ? pathexe.Replace(Application.StartupPath, "") : pathurl) + "','" + (opentype == "1" ? "exe" : "") + "','" + SqlText(opentype) + "','" + (Convert.ToInt32(sortid) + 1) + "','" + SqlText(ver) + "','0','1','" + SqlText(Common.m_strHDid) +"')";
-                            if (Common.m_lngEditDataBySQL(0, strsql) > 0)
+                            if (Common.m_lngEditDataBySQL(Common.bytMainFormDBIndex, strsql) > 0)
                             {
                                 Common.isys = true;
                             }
@@ -373,9 +373,9 @@ namespace NorlaLin
                             {
                                 Directory.Delete(selectpath, true);
                             }
-                            Common.m_lngEditDataBySQL(0, "delete from cost_app_set where appid='" + SqlText(this.Tag.ToString()) + "'");
+                            Common.m_lngEditDataBySQL(Common.bytMainFormDBIndex, "delete from cost_app_set where appid='" + SqlText(this.Tag.ToString()) + "'");
                             string strsql = "insert into cost_app_set (appid,mc,ico,path,sgexe,type,sortid,ver,pass,isweb,harddiskid) values('" + SqlText(this.Tag) + "','" + SqlText(label1.Text) + "','','','','" + SqlText(opentype) + "','0','" + SqlText(ver) + "','0','1','')";
-                            if (Common.m_lngEditDataBySQL(0, strsql) > 0)
+                            if (Common.m_lngEditDataBySQL(Common.bytMainFormDBIndex, strsql) > 0)
                             {
                                 button1.Text = "删除";
                                 Common.isys = true;
@@ -386,7 +386,7 @@ namespace NorlaLin
                     }
                     else //只做升级
                     {
-                        Common.m_lngGetDataBySQL(0, "select mc from cost_app_set where appid='" + SqlText(this.Tag) + "' and ver<>'" + SqlText(ver) + "' and harddiskid = '" + SqlText(Common.m_strHDid) + "'", out dt);
+                        Common.m_lngGetDataBySQL(Common.bytMainFormDBIndex, "select mc from cost_app_set where appid='" + SqlText(this.Tag) + "' and ver<>'" + SqlText(ver) + "' and harddiskid = '" + SqlText(Common.m_strHDid) + "'", out dt);
                         if (dt.Rows.Count > 0)
                         {
                             progressBar1.Visible = true;
@@ -400,7 +400,7 @@ namespace NorlaLin
                             {
                                 if (ini.StartsWith("appexe=")) RecursionShow(new DirectoryInfo(Path.GetDirectoryName(inipath)), ini.Substring(7), "");
                             }
-                            Common.m_lngEditDataBySQL(0, "update cost_app_set set path='" + SqlText(opentype == "1" ? pathexe.Replace(Application.StartupPath, "") : pathurl) + "',ver='" + SqlText(ver) + "' where appid='" + SqlText(this.Tag) + "'");
+                            Common.m_lngEditDataBySQL(Common.bytMainFormDBIndex, "update cost_app_set set path='" + SqlText(opentype == "1" ? pathexe.Replace(Application.StartupPath, "") : pathurl) + "',ver='" + SqlText(ver) + "' where appid='" + SqlText(this.Tag) + "'");
                         }
                         else
                         {

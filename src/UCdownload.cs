@@ -178,7 +178,7 @@ namespace NorlaLin
                             // The next sort position is the current maximum plus one, or 1 when
                             // the table is empty. It is read before the delete below, so the old
                             // skin row still counts.
-                            Common.m_lngGetStringBySQL(0, "select ifnull(max(sortid),0)+1 from cost_app_set",out sortid);
+                            Common.m_lngGetStringBySQL(Common.bytMainFormDBIndex, "select ifnull(max(sortid),0)+1 from cost_app_set",out sortid);
                             if (strjson.GetValue("dpath") != null)
                             {
                                 picpath = strjson.GetValue("dpath").ToString();
@@ -211,9 +211,9 @@ namespace NorlaLin
                             opentype = int.TryParse(opentype, out openTypeValue) ? openTypeValue.ToString() : "null";
                             // This runs for every skin item, so when the data holds several skins
                             // only the last one stays in the table.
-                            Common.m_lngEditDataBySQL(0, "delete from cost_app_set where type=4");
+                            Common.m_lngEditDataBySQL(Common.bytMainFormDBIndex, "delete from cost_app_set where type=4");
                             string upsql = "insert into cost_app_set (appid,ico,path,sortid,type,openType,mc) values('"+SqlText(openpath)+"','"+SqlText(imgUrl)+"','"+SqlText(picpath)+"',"+sortid+",4,"+opentype+",'"+SqlText(appname)+"')";
-                            Common.m_lngEditDataBySQL(0, upsql);
+                            Common.m_lngEditDataBySQL(Common.bytMainFormDBIndex, upsql);
                             m++;
                         }
                         else
@@ -427,7 +427,7 @@ namespace NorlaLin
                             if (ver != "1.0.0.0")
                             {
                                 DataTable dt2;
-                                Common.m_lngGetDataBySQL(0,"select appid,ver,harddiskid from cost_app_set where appid='"+SqlText(rj)+"'",out dt2);
+                                Common.m_lngGetDataBySQL(Common.bytMainFormDBIndex,"select appid,ver,harddiskid from cost_app_set where appid='"+SqlText(rj)+"'",out dt2);
                                 if (dt2.Rows.Count>0)
                                 {
                                     lst.button1.Text = "删除";
@@ -682,8 +682,8 @@ namespace NorlaLin
             this.SetStyle(ControlStyles.UserPaint, true);
             this.SetStyle(ControlStyles.ResizeRedraw, true);
             ///皮肤更新
-            Common.m_lngGetStringBySQL(0, "select nr from cost_app_style where code in('xzz')", out Common.imagez);
-            Common.m_lngGetStringBySQL(0, "select nr from cost_app_style where code in('xzj')", out Common.imagej);
+            Common.m_lngGetStringBySQL(Common.bytMainFormDBIndex, "select nr from cost_app_style where code in('xzz')", out Common.imagez);
+            Common.m_lngGetStringBySQL(Common.bytMainFormDBIndex, "select nr from cost_app_style where code in('xzj')", out Common.imagej);
             ListData();
         }
        

@@ -139,10 +139,10 @@ namespace NorlaLin
             InitializeComponent();
             this.SetStyle(ControlStyles.UserPaint | ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer, true);
             UpdateStyles();
-            Common.strDBPath[0] = Application.StartupPath + @"\SYVENIX\Cost_Apps.crap"; //访问的数据库地址
-            Common.m_lngGetStringBySQL(0, "select nr from cost_app_style where code in('zmmove')", out zmmove);
-            Common.m_lngGetStringBySQL(0, "select nr from cost_app_style where code in('msgAddress')", out Common.msgAddress);
-            Common.m_lngGetStringBySQL(0, "select nr from cost_app_style where code in('taskTime')", out taskTime);
+            Common.strDBPath[Common.bytMainFormDBIndex] = Application.StartupPath + @"\SYVENIX\Cost_Apps.crap"; //访问的数据库地址
+            Common.m_lngGetStringBySQL(Common.bytMainFormDBIndex, "select nr from cost_app_style where code in('zmmove')", out zmmove);
+            Common.m_lngGetStringBySQL(Common.bytMainFormDBIndex, "select nr from cost_app_style where code in('msgAddress')", out Common.msgAddress);
+            Common.m_lngGetStringBySQL(Common.bytMainFormDBIndex, "select nr from cost_app_style where code in('taskTime')", out taskTime);
             if (Convert.ToInt32(taskTime) < 3)
             {
                 taskTime = "180";
@@ -151,7 +151,7 @@ namespace NorlaLin
             {
                 taskTime = (Convert.ToInt32(taskTime) * 60).ToString();
             }
-            Common.m_lngGetStringBySQL(0, "select nr from cost_app_style where code in('domain')", out Common.domain);
+            Common.m_lngGetStringBySQL(Common.bytMainFormDBIndex, "select nr from cost_app_style where code in('domain')", out Common.domain);
             if (Common.domain != "" && !Common.domain.ToLower().Contains("http://"))
             {
                 Common.domain="http://"+Common.domain;
@@ -184,7 +184,7 @@ namespace NorlaLin
             if (islock0 && tag == "pay")
             {//购买
                 DataTable dt = null;
-                Common.m_lngGetDataBySQL(0, "select bz from cost_app_style where  code='" + tag + "'", out dt);
+                Common.m_lngGetDataBySQL(Common.bytMainFormDBIndex, "select bz from cost_app_style where  code='" + tag + "'", out dt);
                 if (dt.Rows.Count > 0)
                 {
                     if (dt.Rows[0][0].ToString() != "")
@@ -325,7 +325,7 @@ namespace NorlaLin
                         if (islock0)
                         {
                             DataTable dt = null;
-                            Common.m_lngGetDataBySQL(0, "select bz from cost_app_style where  code='pay'", out dt);
+                            Common.m_lngGetDataBySQL(Common.bytMainFormDBIndex, "select bz from cost_app_style where  code='pay'", out dt);
                             if (dt.Rows.Count > 0)
                             {
                                 if (dt.Rows[0][0].ToString() != "")
@@ -397,7 +397,7 @@ namespace NorlaLin
             try
             {
                 DataTable dt = null;
-                Common.m_lngGetDataBySQL(0, "select code,mc,nr,type,bz from cost_app_style where type=3 order by sortid", out dt);
+                Common.m_lngGetDataBySQL(Common.bytMainFormDBIndex, "select code,mc,nr,type,bz from cost_app_style where type=3 order by sortid", out dt);
                 if (dt.Rows.Count > 0)
                 {
                     tb.Items.Clear();
@@ -429,7 +429,7 @@ namespace NorlaLin
             try
             {
                 DataTable dt = null;
-                Common.m_lngGetDataBySQL(0, "select code,mc,nr,type,bz from cost_app_style where type in(4,5) and code in('BJTP') and nr<>'' order by sortid", out dt);
+                Common.m_lngGetDataBySQL(Common.bytMainFormDBIndex, "select code,mc,nr,type,bz from cost_app_style where type in(4,5) and code in('BJTP') and nr<>'' order by sortid", out dt);
                 if (dt.Rows.Count > 0)
                 {//背景图片
                     string sep = Application.StartupPath + "/bj/" + dt.Rows[0]["nr"].ToString();
@@ -450,7 +450,7 @@ namespace NorlaLin
                         ucd.c1DockingTab1.BackColor = cl;
                     }
                 }
-                Common.m_lngGetDataBySQL(0, "select code,mc,nr,type,bz from cost_app_style where type>0 order by sortid", out dt);
+                Common.m_lngGetDataBySQL(Common.bytMainFormDBIndex, "select code,mc,nr,type,bz from cost_app_style where type>0 order by sortid", out dt);
                 if (dt.Rows.Count > 0)
                 {//设置参数
                     for (int i = 0; i < dt.Rows.Count; i++)
@@ -593,7 +593,7 @@ namespace NorlaLin
                 {
                     DataTable dt = new DataTable();
                     string logint = "";
-                    Common.m_lngGetStringBySQL(0, "select nr from cost_app_style where code = 'locked'", out logint);
+                    Common.m_lngGetStringBySQL(Common.bytMainFormDBIndex, "select nr from cost_app_style where code = 'locked'", out logint);
                     if (logint == "否")
                     {
                         Common.m_blnBaned = false;
@@ -604,7 +604,7 @@ namespace NorlaLin
                     }
                     if (Common.m_blnBaned)
                     {
-                        Common.m_lngGetDataBySQL(0, "select nr from cost_app_style where code in('USER','PWD')", out dt);
+                        Common.m_lngGetDataBySQL(Common.bytMainFormDBIndex, "select nr from cost_app_style where code in('USER','PWD')", out dt);
                         if (dt.Rows.Count < 2 || dt.Rows[0]["nr"].ToString().Trim() == "")
                         {
                             return res = 2;
@@ -784,22 +784,22 @@ namespace NorlaLin
                         }
                     }
                 }
-                Common.m_lngGetStringBySQL(0, "select nr from cost_app_style where code='dhico'", out dhico);
+                Common.m_lngGetStringBySQL(Common.bytMainFormDBIndex, "select nr from cost_app_style where code='dhico'", out dhico);
                 if (File.Exists(Application.StartupPath + dhico))
                 {
                     dhico = Application.StartupPath + dhico;
                 }
-                Common.m_lngGetStringBySQL(0, "select nr from cost_app_style where code='dhico1'", out dhico1);
+                Common.m_lngGetStringBySQL(Common.bytMainFormDBIndex, "select nr from cost_app_style where code='dhico1'", out dhico1);
                 if (File.Exists(Application.StartupPath + dhico1))
                 {
                     dhico1 = Application.StartupPath + dhico1;
                 }
-                Common.m_lngGetStringBySQL(0, "select nr from cost_app_style where code='dhico2'", out dhico2);
+                Common.m_lngGetStringBySQL(Common.bytMainFormDBIndex, "select nr from cost_app_style where code='dhico2'", out dhico2);
                 if (File.Exists(Application.StartupPath + dhico2))
                 {
                     dhico2 = Application.StartupPath + dhico2;
                 }
-                Common.m_lngGetStringBySQL(0, "select nr from cost_app_style where code='dhico3'", out dhico3);
+                Common.m_lngGetStringBySQL(Common.bytMainFormDBIndex, "select nr from cost_app_style where code='dhico3'", out dhico3);
                 if (File.Exists(Application.StartupPath + dhico3))
                 {
                     dhico3 = Application.StartupPath + dhico3;
@@ -939,7 +939,7 @@ namespace NorlaLin
             {
                 its = " or type=4 ";
             }
-            Common.m_lngGetDataBySQL(0, "select id,appid,mc,ico,path,sgexe,type,bz,sortid,outday,harddiskid,openType from Cost_app_set where harddiskid = '" + (Common.m_strHDid ?? "").Replace("'", "''") + "' " + its + " or type=0 order by sortid", out dt); //获取应用程序列表的数据集
+            Common.m_lngGetDataBySQL(Common.bytMainFormDBIndex, "select id,appid,mc,ico,path,sgexe,type,bz,sortid,outday,harddiskid,openType from Cost_app_set where harddiskid = '" + (Common.m_strHDid ?? "").Replace("'", "''") + "' " + its + " or type=0 order by sortid", out dt); //获取应用程序列表的数据集
             int iu = 5;//左右位置
             int i1 = 13;//上下位置
             Rectangle ls = Screen.GetBounds(this);//如果多个显示器就不行
@@ -1037,7 +1037,7 @@ namespace NorlaLin
 
         private void GgData()
         {//公告
-            Common.m_lngEditDataBySQL(0,"delete from cost_app_set where type=4");
+            Common.m_lngEditDataBySQL(Common.bytMainFormDBIndex,"delete from cost_app_set where type=4");
             List<Hashtable> lb = JsonConvert.DeserializeObject<List<Hashtable>>(Common.dowData);
             if (lb != null)
             {
@@ -1046,7 +1046,7 @@ namespace NorlaLin
                     if (lb[i].ContainsKey("type") && lb[i]["type"].ToString() == "4" && lb[i].ContainsKey("appid"))
                     {
                         string imgUrl = "", appId = "", path = "", des = "", openType = "", appName = "", ser = "0";
-                        Common.m_lngGetStringBySQL(0, "select ifnull(max(sortid),0)+1 from cost_app_set", out ser);
+                        Common.m_lngGetStringBySQL(Common.bytMainFormDBIndex, "select ifnull(max(sortid),0)+1 from cost_app_set", out ser);
                         if (lb[i].ContainsKey("dpath"))
                         {
                             path = lb[i]["dpath"].ToString();
@@ -1074,7 +1074,7 @@ namespace NorlaLin
                             continue;
                         }
                         string sql = "insert into cost_app_set (appid,ico,path,sortid,type,openType,mc) values('" + appId.Replace("'", "''") + "','" + imgUrl.Replace("'", "''") + "','" + path.Replace("'", "''") + "'," + ser + ",4," + openTypeValue.ToString() + ",'" + appName.Replace("'", "''") + "')";
-                        Common.m_lngEditDataBySQL(0,sql);
+                        Common.m_lngEditDataBySQL(Common.bytMainFormDBIndex,sql);
                     }
                 }
             }
@@ -1278,7 +1278,7 @@ namespace NorlaLin
                                         }
                                     }
                                     string od = "update cost_app_set set pass=1, clickday='" + DateTime.Now.ToString("yyyy-MM-dd") + "', startday='" + aa.Replace("'", "''") + "',endday='" + bb.Replace("'", "''") + "',outday='" + cc.Replace("'", "''") + "',isweb=" + (Common.isUrl ? 1 : 0) + " where id=" + (dtys.Rows[lbltags]["id"]).ToString();
-                                    Common.m_lngEditDataBySQL(0, od);
+                                    Common.m_lngEditDataBySQL(Common.bytMainFormDBIndex, od);
                                 }
                                 else
                                 {
@@ -1286,7 +1286,7 @@ namespace NorlaLin
                                     {
                                         MessageBox.Show((obtj.GetValue("msg")).ToString(), "提示", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                                     }
-                                    Common.m_lngEditDataBySQL(0, "update cost_app_set set pass='" + (obtj.GetValue("pass")).ToString().ToLower().Replace("'", "''") + "', clickday='" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "',isweb=" + (Common.isUrl ? 1 : 0) + " where id=" + (dtys.Rows[lbltags]["id"]).ToString());
+                                    Common.m_lngEditDataBySQL(Common.bytMainFormDBIndex, "update cost_app_set set pass='" + (obtj.GetValue("pass")).ToString().ToLower().Replace("'", "''") + "', clickday='" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "',isweb=" + (Common.isUrl ? 1 : 0) + " where id=" + (dtys.Rows[lbltags]["id"]).ToString());
                                 }
                             }
                             catch
@@ -1550,7 +1550,7 @@ namespace NorlaLin
                 ucd.panel1.SizeMode = PictureBoxSizeMode.StretchImage;
                 ucd.c1DockingTab1.BackColor = cl;
             }
-            Common.m_lngEditDataBySQL(0, "update cost_app_style set nr='" + thumb.Text.Replace("'", "''") + "' where code='BJTP'");
+            Common.m_lngEditDataBySQL(Common.bytMainFormDBIndex, "update cost_app_style set nr='" + thumb.Text.Replace("'", "''") + "' where code='BJTP'");
             if (panel1.Visible)
             {
                 panel1.Visible = false;
@@ -1656,7 +1656,7 @@ namespace NorlaLin
                 {
                     this.BackgroundImage = null;
                     panel1.Visible = false;
-                    Common.m_lngEditDataBySQL(0, "update cost_app_style set nr=" + newIndex + " where code='Color';update cost_app_style set nr='' where code='BJTP'");
+                    Common.m_lngEditDataBySQL(Common.bytMainFormDBIndex, "update cost_app_style set nr=" + newIndex + " where code='Color';update cost_app_style set nr='' where code='BJTP'");
                     UpdateColorPalette(newIndex);
                     panel3.BackColor = Color.Transparent;
                 }
@@ -1818,7 +1818,7 @@ namespace NorlaLin
         private void UserLogin()
         {//系统登录
             string logint = "";
-            Common.m_lngGetStringBySQL(0, "select nr from cost_app_style where code = 'locked'", out logint);
+            Common.m_lngGetStringBySQL(Common.bytMainFormDBIndex, "select nr from cost_app_style where code = 'locked'", out logint);
             if (logint == "否")
             {
                 Common.m_blnBaned = false;
@@ -1830,7 +1830,7 @@ namespace NorlaLin
             if (Common.isUrl && Common.m_blnBaned)
             {
                 DataTable dt = null;
-                Common.m_lngGetDataBySQL(0, "select code,nr from cost_app_style where  code in('USER','PWD') and nr<>'' order by sortid", out dt);
+                Common.m_lngGetDataBySQL(Common.bytMainFormDBIndex, "select code,nr from cost_app_style where  code in('USER','PWD') and nr<>'' order by sortid", out dt);
                 if (dt.Rows.Count > 0)
                 {
                     string a = "";
@@ -1947,7 +1947,7 @@ namespace NorlaLin
                 webBrowser3.ScrollBarsEnabled = false;
                 this.DoubleBuffered = true; 
                 string kjOpen = "";
-                Common.m_lngGetStringBySQL(0, "select nr from cost_app_style where code in('KjOpen')", out kjOpen);
+                Common.m_lngGetStringBySQL(Common.bytMainFormDBIndex, "select nr from cost_app_style where code in('KjOpen')", out kjOpen);
                 if (kjOpen == "是")
                 {
                     Common.SetAutoRun("", true);
@@ -1958,7 +1958,7 @@ namespace NorlaLin
                 }
                 this.Hide();
                 this.Visible = false;
-                Common.m_lngGetStringBySQL(0, "select nr from cost_app_style where code = 'Iszc'", out strIszc);
+                Common.m_lngGetStringBySQL(Common.bytMainFormDBIndex, "select nr from cost_app_style where code = 'Iszc'", out strIszc);
                 if (strIszc == "1")
                 {
                     res = login();
@@ -2000,7 +2000,7 @@ namespace NorlaLin
         {
             frmZc zc = new frmZc();
             string rurl = "";
-            Common.m_lngGetStringBySQL(0, "select nr from cost_app_style where code = 'register'", out rurl);
+            Common.m_lngGetStringBySQL(Common.bytMainFormDBIndex, "select nr from cost_app_style where code = 'register'", out rurl);
             if (rurl.Length > 0)
             {
                 zc.webBrowser1.Url = new Uri(rurl);

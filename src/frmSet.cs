@@ -123,23 +123,23 @@ namespace NorlaLin
         #region 读取设置
         private void frmSet_Load(object sender, EventArgs e)
         {
-            if (string.IsNullOrEmpty(Common.strDBPath[0]))
+            if (string.IsNullOrEmpty(Common.strDBPath[Common.bytMainFormDBIndex]))
             {
                 return;
             }
             string strValue = "";
-            Common.m_lngGetStringBySQL(0, "select nr from cost_app_style where code='domain'", out strValue);
+            Common.m_lngGetStringBySQL(Common.bytMainFormDBIndex, "select nr from cost_app_style where code='domain'", out strValue);
             txtDomain.Text = strValue;
-            Common.m_lngGetStringBySQL(0, "select nr from cost_app_style where code='KjOpen'", out strValue);
+            Common.m_lngGetStringBySQL(Common.bytMainFormDBIndex, "select nr from cost_app_style where code='KjOpen'", out strValue);
             cboKjOpen.SelectedItem = strValue == "是" ? "是" : "否";
-            Common.m_lngGetStringBySQL(0, "select nr from cost_app_style where code='taskTime'", out strValue);
+            Common.m_lngGetStringBySQL(Common.bytMainFormDBIndex, "select nr from cost_app_style where code='taskTime'", out strValue);
             int intMinutes;
             if (int.TryParse(strValue, out intMinutes))
             {
                 numTaskTime.Value = Math.Max(numTaskTime.Minimum, Math.Min(numTaskTime.Maximum, intMinutes));
             }
             // Like the desktop, anything but "否" (also no value) counts as auto login on.
-            Common.m_lngGetStringBySQL(0, "select nr from cost_app_style where code='locked'", out strValue);
+            Common.m_lngGetStringBySQL(Common.bytMainFormDBIndex, "select nr from cost_app_style where code='locked'", out strValue);
             cboLocked.SelectedItem = strValue == "否" ? "否" : "是";
         }
         #endregion
@@ -147,7 +147,7 @@ namespace NorlaLin
         #region 保存设置
         private void btnSave_Click(object sender, EventArgs e)
         {
-            if (string.IsNullOrEmpty(Common.strDBPath[0]))
+            if (string.IsNullOrEmpty(Common.strDBPath[Common.bytMainFormDBIndex]))
             {
                 Close();
                 return;
@@ -181,7 +181,7 @@ namespace NorlaLin
             DBHelper.DBService objDB = new DBHelper.DBService();
             try
             {
-                objDB.m_strDBPath = Common.strDBPath[0];
+                objDB.m_strDBPath = Common.strDBPath[Common.bytMainFormDBIndex];
                 IDataParameter[] objParams = null;
                 objDB.CreateDatabaseParameter(2, out objParams);
                 objParams[0].Value = strValue;

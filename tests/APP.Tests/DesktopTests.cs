@@ -82,7 +82,7 @@ namespace APP.Tests
         public void Web_tile_without_a_usable_browser_reports_the_error(string openType, bool browserMissing)
         {
             TestEnv.Reset();
-            Common.m_lngEditDataBySQL(0, "update cost_app_set set openType=" + openType + " where appid='oa'");
+            Common.m_lngEditDataBySQL(Common.bytMainFormDBIndex, "update cost_app_set set openType=" + openType + " where appid='oa'");
             var form = Desk.Open(true, false);
             string path = Environment.GetEnvironmentVariable("PATH");
             try
@@ -109,7 +109,7 @@ namespace APP.Tests
         public void Tile_rows_are_this_machines_apps_and_notices_only_when_online(bool online)
         {
             TestEnv.Reset();
-            Common.m_lngEditDataBySQL(0, "insert into cost_app_set (appid,mc,ico,path,sgexe,type,sortid,harddiskid,openType) values('other','别的电脑','/ico/calc.png','/software/other/other.exe','exe',1,9,'another-disk',1)");
+            Common.m_lngEditDataBySQL(Common.bytMainFormDBIndex, "insert into cost_app_set (appid,mc,ico,path,sgexe,type,sortid,harddiskid,openType) values('other','别的电脑','/ico/calc.png','/software/other/other.exe','exe',1,9,'another-disk',1)");
             var form = Desk.Open(false, false);
             try
             {
@@ -154,7 +154,7 @@ namespace APP.Tests
         public void Local_app_tile_asks_the_licence_when_signed_in_then_starts_the_program(bool signedIn, string option, string call)
         {
             TestEnv.Reset();
-            Common.m_lngEditDataBySQL(0, "update cost_app_set set path='/software/calc/calc.exe" + option + "' where appid='calc'");
+            Common.m_lngEditDataBySQL(Common.bytMainFormDBIndex, "update cost_app_set set path='/software/calc/calc.exe" + option + "' where appid='calc'");
             Directory.CreateDirectory(TestEnv.Dir + "/software/calc");
             File.Copy(Path.Combine(TestEnv.Repo, "stubs", "Portal", "bin", "Debug", "net48", "DemoApp.exe"), TestEnv.Dir + "/software/calc/calc.exe", true);
             var form = Desk.Open(signedIn, false);

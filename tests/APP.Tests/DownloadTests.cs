@@ -164,7 +164,7 @@ namespace APP.Tests
         public void Skin_items_replace_the_type_4_row_and_leave_no_row_slot()
         {
             TestEnv.Reset();
-            Common.m_lngEditDataBySQL(0, "insert into cost_app_set (appid,mc,type,sortid) values('OLD4','旧公告',4,9)");
+            Common.m_lngEditDataBySQL(Common.bytMainFormDBIndex, "insert into cost_app_set (appid,mc,type,sortid) values('OLD4','旧公告',4,9)");
             string data = "[" + Item("A1", "1") + "," + Item("S1", "4", "\"openType\":\"4\",") + "," + Item("B1", "1") + "," + Item("S2", "4", "\"openType\":\"x\",") + "]";
             using (var host = Host(data))
             {
@@ -181,7 +181,7 @@ namespace APP.Tests
         {
             TestEnv.Reset();
             Clean("A100");
-            Common.m_lngEditDataBySQL(0, "insert into cost_app_set (appid,mc,ico,path,sgexe,type,sortid,ver,pass,isweb,harddiskid) values('A100','造价计算','/ico/A100.png','/software/A100/A100.exe','exe','1',9,'2.0.0.0','0','1','" + Common.m_strHDid + "')");
+            Common.m_lngEditDataBySQL(Common.bytMainFormDBIndex, "insert into cost_app_set (appid,mc,ico,path,sgexe,type,sortid,ver,pass,isweb,harddiskid) values('A100','造价计算','/ico/A100.png','/software/A100/A100.exe','exe','1',9,'2.0.0.0','0','1','" + Common.m_strHDid + "')");
             using (var host = Host("[" + Item("A100", "1", "\"appName\":\"造价计算\",\"dpath\":\"" + TestEnv.Portal + "/download/A100.zip\",", "2.1.0.0") + "]"))
             {
                 UCList lst = Rows((UCdownload)host.Controls[0])[0];

@@ -208,9 +208,9 @@ namespace APP.Tests
         /// <summary>像登录框的“自动登录”那样存下账号</summary>
         public static void Save(string locked, string user, string pwd)
         {
-            Common.m_lngEditDataBySQL(0, "update cost_app_style set nr='" + locked + "' where code='locked'");
-            Common.m_lngEditDataBySQL(0, "update cost_app_style set nr='" + user + "' where code='USER'");
-            Common.m_lngEditDataBySQL(0, "update cost_app_style set nr='" + pwd + "' where code='PWD'");
+            Common.m_lngEditDataBySQL(Common.bytMainFormDBIndex, "update cost_app_style set nr='" + locked + "' where code='locked'");
+            Common.m_lngEditDataBySQL(Common.bytMainFormDBIndex, "update cost_app_style set nr='" + user + "' where code='USER'");
+            Common.m_lngEditDataBySQL(Common.bytMainFormDBIndex, "update cost_app_style set nr='" + pwd + "' where code='PWD'");
         }
 
 

@@ -22,7 +22,7 @@ namespace APP.Tests
 
         private static void SetStyle(string code, string nr)
         {
-            Common.m_lngEditDataBySQL(0, "update cost_app_style set nr='" + nr + "' where code='" + code + "'");
+            Common.m_lngEditDataBySQL(Common.bytMainFormDBIndex, "update cost_app_style set nr='" + nr + "' where code='" + code + "'");
         }
 
         /// <summary>KjOpen=是 时以 auto 启动写入开机启动项，窗体移到左上角、加载后隐藏，双击托盘图标再显示</summary>

@@ -68,10 +68,10 @@ namespace APP.Tests
                 EnsurePortal();
             }
             File.Copy(Path.Combine(Repo, "src", "runtime", "SYVENIX", "Cost_Apps.crap"), Path.Combine(Dir, "SYVENIX", "Cost_Apps.crap"), true);
-            Common.strDBPath[0] = Dir + @"\SYVENIX\Cost_Apps.crap";
+            Common.strDBPath[Common.bytMainFormDBIndex] = Dir + @"\SYVENIX\Cost_Apps.crap";
             if (Port != 18080)
             {
-                Common.m_lngEditDataBySQL(0, "update cost_app_style set nr=replace(nr,'127.0.0.1:18080','127.0.0.1:" + Port + "'), bz=replace(bz,'127.0.0.1:18080','127.0.0.1:" + Port + "')");
+                Common.m_lngEditDataBySQL(Common.bytMainFormDBIndex, "update cost_app_style set nr=replace(nr,'127.0.0.1:18080','127.0.0.1:" + Port + "'), bz=replace(bz,'127.0.0.1:18080','127.0.0.1:" + Port + "')");
             }
             Common.name = Common.pwd = Common.dowData = Common.dowUrl = Common.sessionId = Common.strTitle = Common.temP = "";
             Common.islogin = false;
@@ -93,7 +93,7 @@ namespace APP.Tests
         public static string Sql(string sql)
         {
             string v;
-            Common.m_lngGetStringBySQL(0, sql, out v);
+            Common.m_lngGetStringBySQL(Common.bytMainFormDBIndex, sql, out v);
             return v;
         }
     }
