@@ -91,7 +91,7 @@ namespace NorlaLin.DBHelper
                 strOldDSN = strDSN;
                 objCnn.Open();
             }
-            PublicTools.LogText p = new PublicTools.LogText();
+            PublicTools.LogText m_ObjLog = new PublicTools.LogText();
             try
             {
                 cmd = new SQLiteCommand(strSQL, objCnn);
@@ -117,7 +117,7 @@ namespace NorlaLin.DBHelper
             catch (Exception ex)
             {
                 // The error is logged and then thrown again, so the caller still sees it.
-                p.Log2File(p.m_strGetFilePath + "\\log.txt", "异常详情： \r\n" + ex.Message);
+                m_ObjLog.Log2File(m_ObjLog.m_strGetFilePath + "\\log.txt", "异常详情： \r\n" + ex.Message);
                 throw ex;
             }
             finally
@@ -159,7 +159,7 @@ namespace NorlaLin.DBHelper
         {
             long functionReturnValue = 1;
             strSQL = strGetSQLServerSQLPara(strSQL);
-            PublicTools.LogText p = new PublicTools.LogText();
+            PublicTools.LogText m_ObjLog = new PublicTools.LogText();
             SQLiteCommand cmd = null;
             if (objCnn == null || strDSN != strOldDSN)
             {
@@ -196,7 +196,7 @@ namespace NorlaLin.DBHelper
             }
             catch (Exception ex)
             {
-                p.Log2File(p.m_strGetFilePath + "\\log.txt", "Sqlite 异常详情： \r\n" + ex.Message);
+                m_ObjLog.Log2File(m_ObjLog.m_strGetFilePath + "\\log.txt", "Sqlite 异常详情： \r\n" + ex.Message);
                 throw ex;
             }
             finally
@@ -229,7 +229,7 @@ namespace NorlaLin.DBHelper
             // The statement runs as given. Any '?' marks in it are not renumbered, and no
             // parameters are bound.
             long functionReturnValue = 1;
-            PublicTools.LogText p = new PublicTools.LogText();
+            PublicTools.LogText m_ObjLog = new PublicTools.LogText();
             SQLiteCommand cmd = null;
 
             if (objCnn == null || strDSN != strOldDSN)
@@ -248,7 +248,7 @@ namespace NorlaLin.DBHelper
             }
             catch (Exception ex)
             {
-                p.Log2File(p.m_strGetFilePath + "\\log.txt", "异常详情： \r\n" + ex.Message);
+                m_ObjLog.Log2File(m_ObjLog.m_strGetFilePath + "\\log.txt", "异常详情： \r\n" + ex.Message);
                 throw ex;
             }
             finally
@@ -277,7 +277,7 @@ namespace NorlaLin.DBHelper
         public long lngExecuteSQLWithTrans(string strSQL, string strDSN, ref long lngRecordsAffected)
         {
             long functionReturnValue = 1;
-            PublicTools.LogText p = new PublicTools.LogText();
+            PublicTools.LogText m_ObjLog = new PublicTools.LogText();
             SQLiteCommand cmd = null;
             if (objCnn == null || strDSN != strOldDSN)
             {
@@ -301,7 +301,7 @@ namespace NorlaLin.DBHelper
             catch (Exception ex)
             {
                 trans.Rollback();
-                p.Log2File(p.m_strGetFilePath + "\\log.txt", "异常详情： \r\n" + ex.Message);
+                m_ObjLog.Log2File(m_ObjLog.m_strGetFilePath + "\\log.txt", "异常详情： \r\n" + ex.Message);
                 throw ex;
             }
             finally
@@ -331,7 +331,7 @@ namespace NorlaLin.DBHelper
         public long lngExecuteSQLWithTrans(string[] strSQL, string strDSN, ref long lngRecordsAffected)
         {
             long functionReturnValue = 1;
-            PublicTools.LogText p = new PublicTools.LogText();
+            PublicTools.LogText m_ObjLog = new PublicTools.LogText();
             SQLiteCommand cmd = null;
             if (objCnn == null || strDSN != strOldDSN)
             {
@@ -360,7 +360,7 @@ namespace NorlaLin.DBHelper
             catch (Exception ex)
             {
                 trans.Rollback();
-                p.Log2File(p.m_strGetFilePath + "\\log.txt", "异常详情： \r\n" + ex.Message);
+                m_ObjLog.Log2File(m_ObjLog.m_strGetFilePath + "\\log.txt", "异常详情： \r\n" + ex.Message);
                 throw ex;
             }
             finally
@@ -393,7 +393,7 @@ namespace NorlaLin.DBHelper
             // The statement runs with no bound parameters, so any numbered placeholders it
             // contains have no values supplied.
             strSQL = strGetSQLServerSQLPara(strSQL);
-            PublicTools.LogText p = new PublicTools.LogText();
+            PublicTools.LogText m_ObjLog = new PublicTools.LogText();
             SQLiteCommand cmd = null;
             if (objCnn == null || strDSN != strOldDSN)
             {
@@ -414,12 +414,12 @@ namespace NorlaLin.DBHelper
             }
             catch (SQLiteException ex)
             {
-                p.Log2File(p.m_strGetFilePath + "\\log.txt", "异常详情： \r\n" + ex.Message);
+                m_ObjLog.Log2File(m_ObjLog.m_strGetFilePath + "\\log.txt", "异常详情： \r\n" + ex.Message);
                 throw ex;
             }
             catch (Exception ex)
             {
-                p.Log2File(p.m_strGetFilePath + "\\log.txt", "异常详情： \r\n" + ex.Message);
+                m_ObjLog.Log2File(m_ObjLog.m_strGetFilePath + "\\log.txt", "异常详情： \r\n" + ex.Message);
                 throw ex;
 
             }
@@ -449,7 +449,7 @@ namespace NorlaLin.DBHelper
         /// <returns>返回成功或者失败</returns>
         public long lngGetXMLDataTable(string strSQL, string strDSN, ref string strData, ref int rows)
         {
-            PublicTools.LogText p = new PublicTools.LogText();
+            PublicTools.LogText m_ObjLog = new PublicTools.LogText();
             // The statement is converted again inside lngGetDataTable. Once converted it holds no
             // '?', so the second pass leaves it as it is.
             strSQL = strGetSQLServerSQLPara(strSQL);
@@ -477,7 +477,7 @@ namespace NorlaLin.DBHelper
             }
             catch (Exception ex)
             {
-                p.Log2File(p.m_strGetFilePath + "\\log.txt", "异常详情： \r\n" + ex.Message);
+                m_ObjLog.Log2File(m_ObjLog.m_strGetFilePath + "\\log.txt", "异常详情： \r\n" + ex.Message);
                 return 0;
             }
             // A return of 1 means strData and rows were both set.
@@ -494,7 +494,7 @@ namespace NorlaLin.DBHelper
         {
             long RunFlag = 1;
             strSQL = strGetSQLServerSQLPara(strSQL);
-            PublicTools.LogText p = new PublicTools.LogText();
+            PublicTools.LogText m_ObjLog = new PublicTools.LogText();
             SQLiteCommand cmd = null;
             if (objCnn == null || strDSN != strOldDSN)
             {
@@ -517,7 +517,7 @@ namespace NorlaLin.DBHelper
             }
             catch (Exception ex)
             {
-                p.Log2File(p.m_strGetFilePath + "\\log.txt", "异常详情： \r\n" + ex.Message);
+                m_ObjLog.Log2File(m_ObjLog.m_strGetFilePath + "\\log.txt", "异常详情： \r\n" + ex.Message);
                 throw ex;
             }
             finally
@@ -549,7 +549,7 @@ namespace NorlaLin.DBHelper
         {
             long RunFlag = 1;
             strSQL = strGetSQLServerSQLPara(strSQL);
-            PublicTools.LogText p = new PublicTools.LogText();
+            PublicTools.LogText m_ObjLog = new PublicTools.LogText();
             SQLiteCommand cmd = null;
             if (objCnn == null || strDSN != strOldDSN)
             {
@@ -570,7 +570,7 @@ namespace NorlaLin.DBHelper
             }
             catch (Exception ex)
             {
-                p.Log2File(p.m_strGetFilePath + "\\log.txt", "异常详情： \r\n" + ex.Message);
+                m_ObjLog.Log2File(m_ObjLog.m_strGetFilePath + "\\log.txt", "异常详情： \r\n" + ex.Message);
                 throw ex;
             }
             finally
@@ -612,7 +612,7 @@ namespace NorlaLin.DBHelper
         private string DataTable2Xml(DataTable datatable, String RootName, String ElementName)
         {
             System.Xml.XmlDataDocument xmldata = new System.Xml.XmlDataDocument();
-            PublicTools.LogText p = new PublicTools.LogText();
+            PublicTools.LogText m_ObjLog = new PublicTools.LogText();
             try
             {
 
@@ -644,7 +644,7 @@ namespace NorlaLin.DBHelper
             }
             catch (Exception ex)
             {
-                p.Log2File(p.m_strGetFilePath + "\\log.txt", "异常详情： \r\n" + ex.Message);
+                m_ObjLog.Log2File(m_ObjLog.m_strGetFilePath + "\\log.txt", "异常详情： \r\n" + ex.Message);
                 // A null return means the conversion failed. The reason is written only to the
                 // log.
                 return null;
